@@ -1,0 +1,35 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Pairs a toggleable state with a fixed log message.
+/// </summary>
+public class ActionStateChecks
+{
+	public ActionStateChecks(bool inState, string inLogMessage)
+	{
+		State = inState;
+		LogMessage = inLogMessage;
+	}
+
+	public bool State {get; set;}
+	public string LogMessage {get; private set;}
+}
+
+public class ActionStateItems
+{
+	public List<ActionStateChecks> items = new List<ActionStateChecks>();
+	public void UpdateItems(List<bool> inItems)
+	{
+		// A count mismatch is only logged; a shorter inItems list then throws in the loop below.
+		if(items.Count != inItems.Count)
+		{
+			Debug.Log("Invalid inItem count!");
+		}
+
+		for(int i=0;i<items.Count;i++)
+		{
+			items[i].State = inItems[i];
+		}
+	}
+}
