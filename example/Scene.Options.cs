@@ -16,6 +16,9 @@ public static partial class GameScenes
 		Options.OptionButtonHandlers = new List<OptionHandlerGroups> ();
 
 		Label (Root, "Options_Title", "Options");
+		GameObject Back = Button (Root, "Btn_Options_Back", MenuButtonHandler.ButtonActions.OpenScreen);
+		Back.GetComponent<MenuButtonHandler> ().TargetScreen = MenuScreenManager.ScreenNames.Intro;
+		Label (Back, "Btn_Options_Back_Label", "< Back");
 
 		// Each toggle is its own group
 		Label (Root, "Options_NotificationsHeading", "Notifications");
@@ -68,11 +71,23 @@ public static partial class GameScenes
 		EventDelegate.Add (OptionsScrollBar.onChange, ScrollAnalytics.ScrollValueChanged);
 		OptionsScrollBar.gameObject.AddComponent<ScrollBarDrag> ().Bar = OptionsScrollBar;
 
-		// One source a sound, as the editor holds them
+		// One source a sound, as the editor holds them, each with a silent placeholder clip of the
+		// sound's length (seconds)
+		float[] ClipLengths = { 120f, 3f, 2f, 2f, 2f, 1.5f, 2f, 2f, 3f, 2f, 2f, 2f, 4f, 3f, 4f };
 		Sound.Sources = new List<AudioSource> ();
 		foreach (SoundManager.SoundList Name in System.Enum.GetValues (typeof (SoundManager.SoundList)))
 		{
-			Sound.Sources.Add (Add<AudioSource> (Sound.gameObject, "Sound_" + Name));
+			AudioSource Source = Add<AudioSource> (Sound.gameObject, "Sound_" + Name);
+			// The menu music starts with the scene and loops
+			Source.playOnAwake = Name == SoundManager.SoundList.MenuMusic;
+			Source.loop = Name == SoundManager.SoundList.MenuMusic;
+			Source.clip = new AudioClip ("sound_" + Name, ClipLengths[(int)Name]);
+			Sound.Sources.Add (Source);
+		}
+		Sound.ChatterClips = new List<AudioClip> ();
+		for (int i = 0; i < 4; i++)
+		{
+			Sound.ChatterClips.Add (new AudioClip ("chatter_" + i, 3f + i));
 		}
 
 		// World details that lower quality levels switch off

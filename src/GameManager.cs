@@ -261,13 +261,13 @@ public class GameManager : MonoBehaviour
 	void ApplyLoadedSettings ()
 	{
 		// Menu Option Buttons
-		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.ToggleNotifications, SDMRef.PlayerSettings.NotificationsEnabled, silent:true);
-		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.ToggleNotificationsVibration, SDMRef.PlayerSettings.NotificationVibrationEnabled, silent:true);
-		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.ToggleNotificationsSound, SDMRef.PlayerSettings.NotificationSoundEnable, silent:true);
-		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.ToggleSound, SDMRef.PlayerSettings.SoundEnabled, silent:true);
-		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.ToggleSoundMusic, SDMRef.PlayerSettings.SoundMusicEnabled, silent:true);
-		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.ToggleSoundEffects, SDMRef.PlayerSettings.SoundEffectsEnabled, silent:true);
-		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.ToggleBatterySave, SDMRef.PlayerSettings.BatterySaveEnabled, silent:true);
+		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.ToggleNotifications, SDMRef.PlayerSettings.NotificationsEnabled, ScriptAction:true);
+		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.ToggleNotificationsVibration, SDMRef.PlayerSettings.NotificationVibrationEnabled, ScriptAction:true);
+		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.ToggleNotificationsSound, SDMRef.PlayerSettings.NotificationSoundEnable, ScriptAction:true);
+		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.ToggleSound, SDMRef.PlayerSettings.SoundEnabled, ScriptAction:true);
+		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.ToggleSoundMusic, SDMRef.PlayerSettings.SoundMusicEnabled, ScriptAction:true);
+		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.ToggleSoundEffects, SDMRef.PlayerSettings.SoundEffectsEnabled, ScriptAction:true);
+		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.ToggleBatterySave, SDMRef.PlayerSettings.BatterySaveEnabled, ScriptAction:true);
 		// These two calls go through the setters, so each also writes settings back to save.
 		SetSoundMusicVolume (SDMRef.PlayerSettings.SoundMusicVolume);
 		SetSoundEffectsVolume (SDMRef.PlayerSettings.SoundEffectsVolume);
@@ -275,21 +275,21 @@ public class GameManager : MonoBehaviour
 		bool IsHighQuality = SDMRef.PlayerSettings.QualityLevel == QualityLevels.High;
 		bool IsMidQuality = SDMRef.PlayerSettings.QualityLevel == QualityLevels.Mid;
 		bool IsLowQuality = SDMRef.PlayerSettings.QualityLevel == QualityLevels.Low;
-		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.SetQualityHigh, IsHighQuality, silent:true);
-		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.SetQualityMedium, IsMidQuality, silent:true);
-		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.SetQualityLow, IsLowQuality, silent:true);
+		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.SetQualityHigh, IsHighQuality, ScriptAction:true);
+		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.SetQualityMedium, IsMidQuality, ScriptAction:true);
+		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.SetQualityLow, IsLowQuality, ScriptAction:true);
 		
 		bool IsStandardDifficulty = SDMRef.PlayerSettings.DifficultyLevel == DifficultyLevels.Normal;
 		bool IsAssistedDifficulty = SDMRef.PlayerSettings.DifficultyLevel == DifficultyLevels.Easy;
 		bool IsRealisticDifficulty = SDMRef.PlayerSettings.DifficultyLevel == DifficultyLevels.Hard;
-		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.SetDifficultyHard, IsRealisticDifficulty, silent:true);
-		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.SetDifficultyNormal, IsStandardDifficulty, silent:true);
-		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.SetDifficultyEasy, IsAssistedDifficulty, silent:true);
+		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.SetDifficultyHard, IsRealisticDifficulty, ScriptAction:true);
+		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.SetDifficultyNormal, IsStandardDifficulty, ScriptAction:true);
+		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.SetDifficultyEasy, IsAssistedDifficulty, ScriptAction:true);
 		
 		bool IsButtonControls = SDMRef.PlayerSettings.ControlMethod == ControlModes.Buttons;
 		bool IsTiltControls = SDMRef.PlayerSettings.ControlMethod == ControlModes.Accelerometer;
-		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.SetButtonControls, IsButtonControls, silent:true);
-		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.SetTiltControls, IsTiltControls, silent:true);
+		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.SetButtonControls, IsButtonControls, ScriptAction:true);
+		OptionsButtonManager.Instance.SetButton (OptionsButtonManager.ButtonAction.SetTiltControls, IsTiltControls, ScriptAction:true);
 		
 		CalculateLoadedStars ();
 		UpdateCurrentRings ();

@@ -23,6 +23,9 @@ public class LevelSelectScreenManager : MonoBehaviour
 	public UILabel NextPageButtonLabel;
 
 	public Transform MenuTopBarTransform;
+
+	// Page indicator copied once a page, beside the current page marker
+	public UIWidget IndicatorTemplate;
 	/// <summary>
 	/// Starts at -1 so the first SetCurrentPage call never matches and always runs.
 	/// </summary>
@@ -31,6 +34,19 @@ public class LevelSelectScreenManager : MonoBehaviour
 	void Awake()
 	{
 		Instance = this;
+	}
+
+	void Start()
+	{
+		// One indicator a page, in a row starting at the template
+		for(int PageID = 0; PageID < LevelManager.Instance.GetTotalPages(); PageID++)
+		{
+			GameObject Indicator = NGUITools.AddChild(IndicatorTemplate.transform.parent.gameObject, IndicatorTemplate.gameObject);
+			Indicator.name = "PageIndicator_" + PageID;
+			Indicator.transform.localPosition = IndicatorTemplate.transform.localPosition + new Vector3(PageID * IndicatorTemplate.width * 1.5f, 0f, 0f);
+			IndicatorPositions.Add(Indicator.GetComponent<UIWidget>());
+		}
+		IndicatorTemplate.gameObject.SetActive(false);
 	}
 
 	public void NextPage()
