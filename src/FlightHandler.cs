@@ -7,7 +7,8 @@ using System.Collections.Generic;
 /// moves it and reports its contacts and triggers.
 /// Units: speeds in units a second, angles in degrees. The PlaneConfig values are read as:
 /// top speed = Sqrt(MaxSpeed); the plane flies (full lift) from LiftSpeedFraction of top speed times
-/// UpliftFactor; acceleration = Accel* rate * ForwardForce / 50 a second; EnginePercent moves
+/// UpliftFactor (below it the plane sinks, up to MaxSinkSpeed; in the air an idle engine still glides
+/// at GlideFraction of that speed); acceleration = Accel* rate * ForwardForce / 50 a second; EnginePercent moves
 /// AccelerationSpeed a fixed step; pitch and roll turn at most *PitchSpeed / *RollSpeed * 100 degrees a
 /// second, yaw *YawSpeed * 50; the *Decay values smooth the turn rates and the sideways velocity each
 /// fixed step; the auto reset speeds of GlobalPlaneConfig level the nose and wings at that speed * 20

@@ -57,6 +57,8 @@ namespace UnityEngine
 			try { build(); }
 			finally { deferDepth--; }
 			foreach (MonoBehaviour b in behaviours.ToArray()) Refresh(b);
+			foreach (GameObject go in new List<GameObject>(AllObjects()))
+				foreach (AudioSource a in go.GetComponents<AudioSource>()) a.RefreshPlayOnAwake();
 		}
 
 		public static void Frame()
@@ -179,7 +181,10 @@ namespace UnityEngine
 		internal static void RefreshTree(GameObject go)
 		{
 			foreach (Component c in go.components.ToArray())
+			{
 				if (c is MonoBehaviour b) Refresh(b);
+				else if (c is AudioSource a) a.RefreshPlayOnAwake();
+			}
 			foreach (Transform child in go.transform.children.ToArray())
 				RefreshTree(child.gameObject);
 		}

@@ -101,8 +101,16 @@ namespace UnityEngine
 		public bool mute;
 		public bool playOnAwake = true;
 
-		bool playing, paused;
+		bool playing, paused, wasActive;
 		double startedAt, pausedAt;
+
+		// A source set to play on awake starts each time it becomes active.
+		internal void RefreshPlayOnAwake()
+		{
+			bool active = isActiveAndEnabled;
+			if (active && !wasActive && playOnAwake && clip != null) Play();
+			wasActive = active;
+		}
 
 		public bool isPlaying
 		{
