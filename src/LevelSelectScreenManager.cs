@@ -68,12 +68,12 @@ public class LevelSelectScreenManager : MonoBehaviour
 	public void ScreenScrollMoved()
 	{
 		// Scroll progress runs 0..1, so with 4 pages a value of 0.6 floors to page 2; a value of
-		// exactly 1 gives 4 and fails the range check, so no page change happens at the far end.
-		int TestCurrent = Mathf.FloorToInt(PanelScrollProgress.value * (IndicatorPositions.Count - 0));
+		// exactly 1 is the last page.
+		int TestCurrent = Mathf.Min(Mathf.FloorToInt(PanelScrollProgress.value * (IndicatorPositions.Count - 0)), IndicatorPositions.Count - 1);
 
 		if(TestCurrent >= 0 && TestCurrent < IndicatorPositions.Count)
 		{
-			SetCurrentPage(Mathf.FloorToInt(PanelScrollProgress.value * (IndicatorPositions.Count - 0)));
+			SetCurrentPage(TestCurrent);
 		}
 	}
 

@@ -136,8 +136,8 @@ public class MenuButtonHandler : MonoBehaviour {
 			BuyPlane();
 			break;
 		case ButtonActions.ShowFeedback:
-			// Flying stops while the player writes
-			FeedbackPopupHandler.Instance.ShowFeedbackPopup(LevelManager.Instance.ActiveLevelState == LevelManager.PlayerLevelStates.Ingame);
+			// The game pauses while the player writes
+			FeedbackPopupHandler.Instance.ShowFeedbackPopup(true);
 			break;
 		case ButtonActions.CloseFeedback:
 			FeedbackPopupHandler.Instance.Close();
