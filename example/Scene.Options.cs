@@ -69,7 +69,6 @@ public static partial class GameScenes
 		OptionsScrollDownAnalytics ScrollAnalytics = OptionsScrollBar.gameObject.AddComponent<OptionsScrollDownAnalytics> ();
 		ScrollAnalytics.SelfScrollBar = OptionsScrollBar;
 		EventDelegate.Add (OptionsScrollBar.onChange, ScrollAnalytics.ScrollValueChanged);
-		OptionsScrollBar.gameObject.AddComponent<ScrollBarDrag> ().Bar = OptionsScrollBar;
 
 		// One source a sound, as the editor holds them, each with a silent placeholder clip of the
 		// sound's length (seconds)
@@ -112,18 +111,5 @@ public static partial class GameScenes
 			Group.OptionButtonHandlers.Add (Handler);
 		}
 		Options.OptionButtonHandlers.Add (Group);
-	}
-}
-
-// NGUI's scroll bar follows a finger dragging it: down the bar is towards its end (1)
-public class ScrollBarDrag : MonoBehaviour
-{
-	public UIScrollBar Bar;
-	// Pixels from one end of the bar to the other
-	public float Length = 400f;
-
-	void OnDrag (Vector2 Delta)
-	{
-		Bar.value -= Delta.y / Length;
 	}
 }

@@ -27,6 +27,12 @@ public class UIProgressBar : MonoBehaviour {
 /// The bar beside a scroll view; its value is the scroll position, 0 at the start, 1 at the end.
 /// </summary>
 public class UIScrollBar : UIProgressBar {
+	// Pixels a finger drags from one end of the bar to the other; dragging down moves towards 1.
+	public float dragLength = 400f;
+
+	void OnDrag(Vector2 delta) {
+		value -= delta.y / dragLength;
+	}
 }
 
 /// <summary>
