@@ -17,7 +17,7 @@ public static class GameConsole
 		EngineHost.LoadScene ("scene_loading");
 	}
 
-	// Runs one command line; false once the game has quit
+	// Runs one command line; show lists the labels that can be seen; false once the game has quit
 	public static bool Execute (string Line, TextWriter Out)
 	{
 		string[] Words = Line.Trim ().Split ((char[])null, StringSplitOptions.RemoveEmptyEntries);
@@ -55,7 +55,7 @@ public static class GameConsole
 			foreach (GameObject Obj in EngineHost.AllObjects ())
 			{
 				UILabel Label = Obj.GetComponent<UILabel> ();
-				if (Label != null && Label.enabled && Obj.activeInHierarchy && !string.IsNullOrEmpty (Label.text))
+				if (Label != null && Label.enabled && Obj.activeInHierarchy && Label.finalAlpha > 0.01f && !string.IsNullOrEmpty (Label.text))
 				{
 					Out.WriteLine (Obj.name + ": " + Label.text.Replace ("\n", " / "));
 				}

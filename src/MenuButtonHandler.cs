@@ -103,6 +103,10 @@ public class MenuButtonHandler : MonoBehaviour {
 			MenuScreenManager.Instance.UpdateButtonStateHandlers();
 			break;
 		case ButtonActions.RetryLevel:
+			// A completed level has already quit and let go of its plane: fly the last used one again
+			if(PlaneManager.Instance.CurrentPlane < 0) {
+				PlaneManager.Instance.CurrentPlane = SaveDataManager.Instance.PlayerAnalytics.LastUsedPlaneID;
+			}
 			// Giving up mid flight counts as a fail, a failed level has already counted
 			LevelManager.Instance.RetryLevel(LevelManager.Instance.ActiveLevelState == LevelManager.PlayerLevelStates.Ingame);
 			break;

@@ -169,6 +169,17 @@ public class UIWidget : UIRect {
 		set { Color C = color; C.a = value; color = C; }
 	}
 
+	// The alpha it is drawn with: its own times that of the nearest widget above it.
+	public float finalAlpha {
+		get {
+			for (Transform Up = transform.parent; Up != null; Up = Up.parent) {
+				UIWidget Parent = Up.GetComponent<UIWidget>();
+				if (Parent != null) return alpha * Parent.finalAlpha;
+			}
+			return alpha;
+		}
+	}
+
 	public override Vector2 localSize { get { return new Vector2(width, height); } }
 
 	protected override void SetSize(float Width, float Height) {
