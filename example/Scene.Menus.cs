@@ -163,6 +163,10 @@ public static partial class GameScenes
 		Camera ReflectionCamera = Add<Camera> (World, "PlaneReflectionCamera");
 		ReflectionCamera.gameObject.SetActive (false);
 		Planes.PlaneReflectionCamera = ReflectionCamera;
+		// The showroom's surroundings, baked into a cubemap once the scene wakes
+		MakeCubemap Baker = Add<MakeCubemap> (World, "ShowroomCubemap");
+		Baker.SelfCamera = Baker.gameObject.AddComponent<Camera> ();
+		Baker.InCubemap = new Cubemap ();
 
 		// The info panel with the buy or fly button
 		GameObject InfoPanel = Obj (PlaneSelect, "PlaneSelect_Info");

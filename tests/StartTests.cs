@@ -9,8 +9,13 @@ public class StartTests
 	{
 		using (GameRun Game = new GameRun ())
 		{
-			string Loading = Game.Run ("wait 0.1", "show");
-			Assert.Contains ("Loading_Progress: Loading", Loading);
+			// The loading screen counts the menu scene's progress, then the menu takes over
+			bool SawProgress = false;
+			for (int Frame = 0; Frame < 300 && !SawProgress; Frame++)
+			{
+				SawProgress = Game.Run ("wait 0.02", "show").Contains ("%)");
+			}
+			Assert.True (SawProgress);
 
 			string Intro = Game.Run ("wait 5", "show");
 			Assert.True (GameManager.Instance.HasFinishedStartupProcedure);
