@@ -13,7 +13,8 @@ public static partial class GameScenes
 
 	static partial void BuildTutorials ()
 	{
-		TutorialRoot = Obj (UiRoot, "Tutorials");
+		// Part of the in-game screen, so the result screens close it with the flight
+		TutorialRoot = Obj (Screen (MenuScreenManager.ScreenNames.Ingame), "Tutorials");
 
 		// The dark background; while it is up, a tap anywhere continues
 		UISprite Dark = Sprite (TutorialRoot, "DarkBackground", "dark_background");

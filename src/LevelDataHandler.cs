@@ -20,10 +20,14 @@ public class LevelDataHandler : MonoBehaviour
 	public float TotalLevelTime = 300.0f;
 	public bool IsLevelTimed;
 
-	// Picks one of the start points at random
+	// Picks one of the start points at random and switches its airport (or spawn group) on
 	public void SelectSpawnPoint()
 	{
 		LevelManager.Instance.SelectedSpawnAirportID = (SpawnPoints.Count > 0) ? Random.Range(0, SpawnPoints.Count) : 0;
+		if (SpawnPoints.Count > 0)
+		{
+			SpawnPoints[LevelManager.Instance.SelectedSpawnAirportID].parent.gameObject.SetActive(true);
+		}
 	}
 
 	public Vector3 GetStartingPosition()

@@ -50,8 +50,7 @@ public class LightHandler : MonoBehaviour
 		
 		if(SelfRenderer != null)
 		{
-			// The renderer is enabled when State is false, the opposite of State.
-			SelfRenderer.enabled = !State;
+			SelfRenderer.enabled = State;
 		}
 	}
 }

@@ -68,6 +68,12 @@ public class RunwayLightFlash : MonoBehaviour
 		}
 	}
 
+	// Lights that only woke with their runway missed the mode set before it: set them now
+	void Start()
+	{
+		SetRunwayMode(RunwayMode);
+	}
+
 	void Update()
 	{
 		if (((RunwayMode != RunwayModes.Forward) && (RunwayMode != RunwayModes.Reverse)) || (Lights.Count == 0))
