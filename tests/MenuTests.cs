@@ -134,13 +134,17 @@ public class MenuTests
 	{
 		using (GameRun Game = AtLevelSelect ())
 		{
-			Game.Run ("tap Level_1", "tap Btn_Fly", "wait 3", "tap Btn_Control_Buttons", "tap Btn_DoubleSpeed");
+			Game.Run ("tap Level_1", "tap Btn_Fly", "wait 3", "tap Btn_Control_Buttons", "tap Btn_Engine", "tap Btn_DoubleSpeed");
+			AudioSource Engine = SoundManager.Instance.GetSource (SoundManager.SoundList.Engine);
+			Assert.True (Engine.isPlaying);
 			Assert.Equal (2f, Time.timeScale);
 			Game.Run ("tap Btn_Pause");
 			Assert.Equal (0f, Time.timeScale);
 			Assert.True (GameManager.Instance.IsPaused);
+			Assert.False (Engine.isPlaying);
 			Game.Run ("tap Btn_Resume");
 			Assert.Equal (2f, Time.timeScale);
+			Assert.True (Engine.isPlaying);
 
 			Game.Run ("tap Btn_Pause", "tap Btn_Quit");
 			Assert.True (Open (MenuScreenManager.ScreenNames.LevelSelect));

@@ -21,6 +21,8 @@ public class StartTests
 			Assert.True (GameManager.Instance.HasFinishedStartupProcedure);
 			Assert.True (GameScenes.Screen (MenuScreenManager.ScreenNames.Intro).activeSelf);
 			Assert.Contains ("Intro_Title:", Intro);
+			// The store answers unpaid: no price is known
+			Assert.Contains ("TopBar_CoinPack_Price: Unavailable", Intro);
 			Assert.Equal (12, PlaneManager.Instance.Planes.Count);
 			Assert.True (LevelManager.Instance.LevelSelectGenerated);
 			Assert.Equal (41, SaveDataManager.Instance.LevelInfo.Count);
