@@ -41,11 +41,6 @@ public class FlightTests
 		get { return GameScenes.MessageLog.MessageLabel.text; }
 	}
 
-	static bool Open (MenuScreenManager.ScreenNames Name)
-	{
-		return GameScenes.Screen (Name).activeSelf;
-	}
-
 	static int LitLights (GameObject Runway)
 	{
 		return Runway.GetComponent<RunwayLightFlash> ().Lights.Count (Light => Light.GetComponent<Renderer> ().enabled);
@@ -80,10 +75,10 @@ public class FlightTests
 		// Level 27 flies the seaplane from airport G back to F against the clock
 		using (GameRun Game = AtLevel (27, 10, WaitForLoad: false))
 		{
-			Assert.True (Open (MenuScreenManager.ScreenNames.Loading));
+			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.Loading));
 			Game.Run ("wait 2");
-			Assert.True (Open (MenuScreenManager.ScreenNames.Ingame));
-			Assert.False (Open (MenuScreenManager.ScreenNames.Loading));
+			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.Ingame));
+			Assert.False (GameRun.IsOpen (MenuScreenManager.ScreenNames.Loading));
 
 			GameObject Spawn = GameScenes.Runways[6].gameObject, Destination = GameScenes.Runways[5].gameObject;
 			Assert.True (Spawn.activeInHierarchy);
@@ -208,7 +203,7 @@ public class FlightTests
 			Game.Run ("tap Btn_Engine", "drag Lever_Throttle 0 200", "wait 6", "press Joystick", "drag Joystick 0 -40", "wait 6",
 				"release Joystick", "wait 22", "press Joystick", "drag Joystick 0 30", "wait 5", "release Joystick",
 				"drag Lever_Throttle 0 -200", "wait 13");
-			Assert.True (Open (MenuScreenManager.ScreenNames.Pass));
+			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.Pass));
 			Assert.True (SaveDataManager.Instance.LevelInfo[1].HasCompleted);
 		}
 		using (GameRun Game = AtLevel (1))
@@ -229,7 +224,7 @@ public class FlightTests
 			Assert.Contains ("You're leaving the map! Failure in (5)", Log);
 			Game.Run ("wait 5.5");
 			Assert.True (FailedWith (LevelManager.FailureReason.OutOfBounds));
-			Assert.True (Open (MenuScreenManager.ScreenNames.Fail));
+			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.Fail));
 		}
 		using (GameRun Game = AtLevel (27, 10))
 		{
@@ -359,7 +354,7 @@ public class FlightTests
 			// Three flights done: the clock running out completes the level
 			TimerManager.Instance.TimeRemaining = 0.5f;
 			Game.Run ("wait 1");
-			Assert.True (Open (MenuScreenManager.ScreenNames.Pass));
+			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.Pass));
 		}
 	}
 
@@ -406,7 +401,7 @@ public class FlightTests
 			Assert.True (FlightManager.Instance.IsInLandingZone);
 			Assert.Equal (LevelManager.PlayerLevelStates.Ingame, LevelManager.Instance.ActiveLevelState);
 			Game.Run ("drag Lever_Throttle 0 -200", "tap Btn_Engine", "wait 8");
-			Assert.True (Open (MenuScreenManager.ScreenNames.Pass));
+			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.Pass));
 		}
 		// Level 3 has the drop zone after the runway: stopping there sends the GPS on
 		using (GameRun Game = AtLevel (3, 9))
@@ -424,7 +419,7 @@ public class FlightTests
 			Game.Run ("wait 0.2");
 			PlaceAt (DropZone.position);
 			Game.Run ("wait 0.5");
-			Assert.True (Open (MenuScreenManager.ScreenNames.Pass));
+			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.Pass));
 		}
 	}
 

@@ -35,6 +35,25 @@ public sealed class GameRun : IDisposable
 		return Game;
 	}
 
+	// A started game whose trainer has done its training and whose Plane is owned and trained (plus any
+	// other setup), flying Level with Plane as tapped through level select and plane select
+	public static GameRun Flying (int Level = 1, int Plane = 0, Action<SaveDataManager> Setup = null)
+	{
+		GameRun Game = Started ();
+		SaveDataManager Save = SaveDataManager.Instance;
+		Save.PlaneInfo[0].HasCompletedTraining = true;
+		Save.PlaneInfo[Plane].IsOwned = Save.PlaneInfo[Plane].HasCompletedTraining = true;
+		if (Setup != null) Setup (Save);
+		Game.Run ("tap Popup_Message", "tap Btn_Play", "wait 1", "tap Level_" + Level, "tap PlaneIcon_" + Plane, "tap Btn_Fly", "wait 3");
+		Assert.Equal (LevelManager.PlayerLevelStates.Ingame, LevelManager.Instance.ActiveLevelState);
+		return Game;
+	}
+
+	public static bool IsOpen (MenuScreenManager.ScreenNames Name)
+	{
+		return GameScenes.Screen (Name).activeSelf;
+	}
+
 	public GameObject Find (string Name)
 	{
 		return EngineHost.FindActive (Name);

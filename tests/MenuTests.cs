@@ -11,11 +11,6 @@ public class MenuTests
 		return Game;
 	}
 
-	static bool Open (MenuScreenManager.ScreenNames Name)
-	{
-		return GameScenes.Screen (Name).activeSelf;
-	}
-
 	[Fact]
 	public void LevelSelectBuildsPagesAndRemembersThePageReached ()
 	{
@@ -61,12 +56,12 @@ public class MenuTests
 		{
 			Game.Run ("tap Level_2");
 			Assert.Contains ("Popup_Heading: Level locked!", Game.Run ("show"));
-			Assert.True (Open (MenuScreenManager.ScreenNames.LevelSelect));
+			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.LevelSelect));
 			Game.Run ("tap Popup_Message", "tap Level_40");
 			Assert.Contains ("New exciting levels are coming soon!", Game.Run ("show"));
 
 			Game.Run ("tap Popup_Message", "tap Level_1");
-			Assert.True (Open (MenuScreenManager.ScreenNames.PlaneSelect));
+			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.PlaneSelect));
 			Assert.Equal (1, LevelManager.Instance.ActiveLevelID);
 			Assert.Equal (1, LevelManager.Instance.LastBriefLevel);
 			// The trainer has not been trained on: flying starts its training mission
@@ -147,8 +142,8 @@ public class MenuTests
 			Assert.True (Engine.isPlaying);
 
 			Game.Run ("tap Btn_Pause", "tap Btn_Quit");
-			Assert.True (Open (MenuScreenManager.ScreenNames.LevelSelect));
-			Assert.False (Open (MenuScreenManager.ScreenNames.Ingame));
+			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.LevelSelect));
+			Assert.False (GameRun.IsOpen (MenuScreenManager.ScreenNames.Ingame));
 			Assert.Equal (LevelManager.PlayerLevelStates.Menu, LevelManager.Instance.ActiveLevelState);
 			Assert.False (GameManager.Instance.IsPaused);
 		}

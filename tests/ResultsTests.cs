@@ -9,22 +9,6 @@ public class ResultsTests
 	static readonly string[] FlyLevel1 = { "tap Btn_Engine", "drag Lever_Throttle 0 200", "wait 6", "press Joystick", "drag Joystick 0 -40", "wait 6", "release Joystick", "wait 22",
 		"press Joystick", "drag Joystick 0 30", "wait 5", "release Joystick", "drag Lever_Throttle 0 -200", "wait 13" };
 
-	// A started game whose trainer has done its training (plus any other setup), flying Level with Plane
-	static GameRun Flying (int Level, int Plane = 0, System.Action<SaveDataManager> Setup = null)
-	{
-		GameRun Game = GameRun.Started ();
-		SaveDataManager.Instance.PlaneInfo[0].HasCompletedTraining = true;
-		if (Setup != null) Setup (SaveDataManager.Instance);
-		Game.Run ("tap Popup_Message", "tap Btn_Play", "wait 1", "tap Level_" + Level, "tap PlaneIcon_" + Plane, "tap Btn_Fly", "wait 3");
-		Assert.Equal (LevelManager.PlayerLevelStates.Ingame, LevelManager.Instance.ActiveLevelState);
-		return Game;
-	}
-
-	static bool Open (MenuScreenManager.ScreenNames Name)
-	{
-		return GameScenes.Screen (Name).activeSelf;
-	}
-
 	// Judges only the landing, so a smooth one scores Score
 	static void ScoreOnly (float Score)
 	{
@@ -41,10 +25,10 @@ public class ResultsTests
 	[Fact]
 	public void CompletingALevelPaysSavesAndShowsTheReport ()
 	{
-		using (GameRun Game = Flying (1))
+		using (GameRun Game = GameRun.Flying (1))
 		{
 			Game.Run (FlyLevel1);
-			Assert.True (Open (MenuScreenManager.ScreenNames.Pass));
+			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.Pass));
 			string Screen = Game.Run ("wait 1", "show");
 			// 250 base + 2 stars at 110, and a fifth of that on Normal
 			Assert.Contains ("Pass_Money: +:space:[459F49]$[-]:space:470 / +:space:[459F49]$[-]:space:94 [FFCA28]Normal difficulty bonus[-]", Screen);
@@ -80,11 +64,11 @@ public class ResultsTests
 	public void FailingShowsWhyAndABossLevelFailedFiveTimesCanBeSkipped ()
 	{
 		// The drop plane on the gold mission, failed four times before
-		using (GameRun Game = Flying (3, 9, Save => { Save.PlaneInfo[9].IsOwned = Save.PlaneInfo[9].HasCompletedTraining = true; Save.LevelInfo[3].TotalFails = 4; }))
+		using (GameRun Game = GameRun.Flying (3, 9, Save => { Save.LevelInfo[3].TotalFails = 4; }))
 		{
 			// The cargo let go on the runway misses the drop zone
 			Game.Run ("tap Btn_Special", "wait 2");
-			Assert.True (Open (MenuScreenManager.ScreenNames.Fail));
+			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.Fail));
 			string Screen = Game.Run ("show");
 			Assert.Contains ("Fail_Reason: Cargo drop missed the target location!", Screen);
 			Assert.Contains ("Fail_Tips: [FFCA28]Cargo Dropping Tips![-]", Screen);
@@ -94,7 +78,7 @@ public class ResultsTests
 
 			Assert.Contains ("Question_Heading: Skip this level?", Screen);
 			Game.Run ("tap Btn_Question_Yes", "wait 1");
-			Assert.True (Open (MenuScreenManager.ScreenNames.LevelSelect));
+			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.LevelSelect));
 			Assert.Equal (LevelManager.PlayerLevelStates.Menu, LevelManager.Instance.ActiveLevelState);
 			Assert.True (SaveDataManager.Instance.LevelInfo[3].HasCompleted);
 			Assert.Equal (0, SaveDataManager.Instance.LevelInfo[3].StarsUnlocked);
@@ -112,7 +96,7 @@ public class ResultsTests
 			// A new player dives the trainer into the ground
 			Game.Run ("tap Popup_Message", "tap Btn_Play", "wait 1", "tap Level_1", "tap Btn_Fly", "wait 3", "tap Btn_Control_Buttons", "wait 2", "tap Btn_TutorialContinue", "wait 1",
 				"tap Btn_Engine", "drag Lever_Throttle 0 200", "wait 6", "press Joystick", "drag Joystick 0 -40", "wait 4", "drag Joystick 0 80", "wait 5", "release Joystick");
-			Assert.True (Open (MenuScreenManager.ScreenNames.TrainingFail));
+			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.TrainingFail));
 			string Screen = Game.Run ("show");
 			Assert.Contains ("TrainingFail_Reason: Crashed!", Screen);
 			Assert.Contains ("TrainingFail_Tips: [FFCA28]Crash Prevention Tips![-]", Screen);
@@ -133,7 +117,7 @@ public class ResultsTests
 			Assert.Equal (3, LevelManager.Instance.TotalFailsThisSession);
 			Assert.Equal (1f, Time.timeScale);
 			Game.Run ("tap Btn_Control_Buttons", "tap Btn_Pause", "tap Btn_Quit", "wait 1");
-			Assert.True (Open (MenuScreenManager.ScreenNames.LevelSelect));
+			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.LevelSelect));
 			Assert.Equal (LevelManager.PlayerLevelStates.Menu, LevelManager.Instance.ActiveLevelState);
 			Assert.False (GameScenes.MainMap.activeSelf);
 		}
@@ -149,7 +133,7 @@ public class ResultsTests
 			LevelManager.Instance.LevelComplete ();
 			Assert.True (SaveDataManager.Instance.PlaneInfo[0].HasCompletedTraining);
 			Assert.Contains ("\"HasCompletedTraining\": true", File.ReadAllText (SaveDataManager.Instance.GetFilePath (SaveDataManager.SaveDataTypes.SavedData_Plane)));
-			Assert.True (Open (MenuScreenManager.ScreenNames.PlaneSelect));
+			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.PlaneSelect));
 			Assert.Equal (1, LevelManager.Instance.ActiveLevelID);
 			Assert.Equal (LevelManager.PlayerLevelStates.PlaneSelection, LevelManager.Instance.ActiveLevelState);
 			string Screen = Game.Run ("show");
@@ -161,7 +145,7 @@ public class ResultsTests
 			Game.Run ("tap Popup_Message", "tap Btn_Fly", "wait 3", "tap Btn_Control_Buttons");
 			LevelManager.Instance.LastBriefLevel = -1;
 			LevelManager.Instance.LevelComplete ();
-			Assert.True (Open (MenuScreenManager.ScreenNames.LevelSelect));
+			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.LevelSelect));
 			Assert.Equal (LevelManager.PlayerLevelStates.Menu, LevelManager.Instance.ActiveLevelState);
 		}
 	}
@@ -169,7 +153,7 @@ public class ResultsTests
 	[Fact]
 	public void EveryThirdFailWantsAnInterstitialButPayingPlayersNeverGetOne ()
 	{
-		using (GameRun Game = Flying (1))
+		using (GameRun Game = GameRun.Flying (1))
 		{
 			// An ad has just been shown
 			GameManager.Instance.InterstitialWanted = false;
@@ -190,7 +174,7 @@ public class ResultsTests
 	[Fact]
 	public void StarsNeed60And80PercentAndTheBonusStarAddsOne ()
 	{
-		using (GameRun Game = Flying (1))
+		using (GameRun Game = GameRun.Flying (1))
 		{
 			float[] Scores = { 0.59f, 0.6f, 0.79f, 0.8f, 0.8f };
 			int[] Stars = { 0, 1, 1, 2, 3 };
@@ -246,13 +230,13 @@ public class ResultsTests
 	public void PassengerRunsPayAStageBonusAndFailWhenTimeRunsOutBeforeThreeFlights ()
 	{
 		// Level 11 takes the twin prop; page 2 is open
-		using (GameRun Game = Flying (11, 1, Save => { Save.PlaneInfo[1].IsOwned = Save.PlaneInfo[1].HasCompletedTraining = true; Save.LevelInfo[7].HasCompleted = true; }))
+		using (GameRun Game = GameRun.Flying (11, 1, Save => { Save.LevelInfo[7].HasCompleted = true; }))
 		{
 			// Two passenger flights done when the timer runs out
 			LevelManager.Instance.ActiveLevelStage = 2;
 			TimerManager.Instance.TimeRemaining = 0.5f;
 			Game.Run ("wait 1");
-			Assert.True (Open (MenuScreenManager.ScreenNames.Fail));
+			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.Fail));
 			Assert.Contains ("Fail_Reason: Not enough passengers transported! Out of time!", Game.Run ("show"));
 
 			// Three flights: complete, with 1500 a flight on top
@@ -260,7 +244,7 @@ public class ResultsTests
 			LevelManager.Instance.ActiveLevelStage = 3;
 			TimerManager.Instance.TimeRemaining = 0.5f;
 			Game.Run ("wait 1");
-			Assert.True (Open (MenuScreenManager.ScreenNames.Pass));
+			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.Pass));
 			// 750 base + 2 stars at 210, a fifth of that, and 3 x 1500
 			Assert.Equal (1170 + 234 + 4500, SaveDataManager.Instance.CoinInfo);
 			Assert.Contains ("Pass_Money: +:space:[459F49]$[-]:space:5,670 / +:space:[459F49]$[-]:space:234", Game.Run ("show"));
@@ -270,10 +254,10 @@ public class ResultsTests
 	[Fact]
 	public void OnlyBossLevelsOfferASkipAndOnlyFromTheFifthFail ()
 	{
-		using (GameRun Game = Flying (3, 9, Save => { Save.PlaneInfo[9].IsOwned = Save.PlaneInfo[9].HasCompletedTraining = true; Save.LevelInfo[3].TotalFails = 3; }))
+		using (GameRun Game = GameRun.Flying (3, 9, Save => { Save.LevelInfo[3].TotalFails = 3; }))
 		{
 			Game.Run ("tap Btn_Special", "wait 2");
-			Assert.True (Open (MenuScreenManager.ScreenNames.Fail));
+			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.Fail));
 			Assert.False (QuestionPopupManager.Instance.QuestionContainer.activeSelf);
 			Game.Run ("tap Btn_Fail_Retry", "wait 3", "tap Btn_Special", "wait 2");
 			Assert.True (QuestionPopupManager.Instance.QuestionContainer.activeSelf);
@@ -281,11 +265,11 @@ public class ResultsTests
 			Game.Run ("tap Btn_Question_No");
 			Assert.False (SaveDataManager.Instance.LevelInfo[3].HasCompleted);
 		}
-		using (GameRun Game = Flying (2, 0, Save => { Save.LevelInfo[1].HasCompleted = true; Save.LevelInfo[2].TotalFails = 4; }))
+		using (GameRun Game = GameRun.Flying (2, 0, Save => { Save.LevelInfo[1].HasCompleted = true; Save.LevelInfo[2].TotalFails = 4; }))
 		{
 			FlightManager.Instance.OnCrashed ();
 			Game.Run ("wait 1");
-			Assert.True (Open (MenuScreenManager.ScreenNames.Fail));
+			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.Fail));
 			Assert.Equal (5, SaveDataManager.Instance.LevelInfo[2].TotalFails);
 			Assert.False (QuestionPopupManager.Instance.QuestionContainer.activeSelf);
 		}
@@ -294,7 +278,7 @@ public class ResultsTests
 	[Fact]
 	public void TheBestPilotRatingAndStarsAreKeptWhenAFlightDoesWorse ()
 	{
-		using (GameRun Game = Flying (1))
+		using (GameRun Game = GameRun.Flying (1))
 		{
 			LevelManager.Instance.LevelComplete ();
 			Assert.Equal (100, PlayerPrefs.GetInt ("PilotRating_1", -1));

@@ -15,16 +15,6 @@ public class TutorialTests
 		return Game;
 	}
 
-	// A trained player on level 1 (or on Level with Plane)
-	static GameRun Flying (int Level = 1, int Plane = 0)
-	{
-		GameRun Game = GameRun.Started ();
-		SaveDataManager.Instance.PlaneInfo[0].HasCompletedTraining = true;
-		SaveDataManager.Instance.PlaneInfo[Plane].IsOwned = SaveDataManager.Instance.PlaneInfo[Plane].HasCompletedTraining = true;
-		Game.Run ("tap Popup_Message", "tap Btn_Play", "wait 1", "tap Level_" + Level, "tap PlaneIcon_" + Plane, "tap Btn_Fly", "wait 3");
-		return Game;
-	}
-
 	// The headings of the message boxes that can be seen now
 	static List<string> Shown (GameRun Game)
 	{
@@ -149,7 +139,7 @@ public class TutorialTests
 	[Fact]
 	public void LeavingOrRetryingALevelResetsItsTutorials ()
 	{
-		using (GameRun Game = Flying ())
+		using (GameRun Game = GameRun.Flying ())
 		{
 			Assert.Equal (new[] { "Further Training!" }, Shown (Game));
 			Game.Run ("tap Btn_TutorialContinue", "wait 1");
@@ -196,7 +186,7 @@ public class TutorialTests
 	[Fact]
 	public void AutoHideCountsRealTimeSoMessagesCloseEvenWhilePaused ()
 	{
-		using (GameRun Game = Flying (3, 9))
+		using (GameRun Game = GameRun.Flying (3, 9))
 		{
 			Game.Run ("tap Btn_TutorialContinue", "wait 0.75");
 			Assert.Equal (new[] { "Airdrop" }, Shown (Game));
@@ -218,7 +208,7 @@ public class TutorialTests
 	[Fact]
 	public void APausingMessageEasesTimeToAStopAndBackToDoubleSpeed ()
 	{
-		using (GameRun Game = Flying ())
+		using (GameRun Game = GameRun.Flying ())
 		{
 			Game.Run ("tap Btn_TutorialContinue", "wait 1", "tap Btn_DoubleSpeed");
 			Assert.Equal (2f, Time.timeScale);
