@@ -237,7 +237,7 @@ public class FlightManager : MonoBehaviour
 				// This uses scaled time, so at double speed the NoFlyZoneTime limit runs out in
 				// half the real time.
 				TimeInNoFlyZone += Time.deltaTime;
-				MessageLogManager.Instance.AddMessage("You're leaving the map! Failure in (" + Mathf.RoundToInt(TimeInNoFlyZone).ToString() + ")", MessageLogManager.MessageType.Critical);
+				MessageLogManager.Instance.AddMessage("You're leaving the map! Failure in (" + Mathf.RoundToInt(NoFlyZoneTime - TimeInNoFlyZone).ToString() + ")", MessageLogManager.MessageType.Critical);
 
 				// LevelFailed runs once because clearing IsControllable stops this whole block on
 				// later frames.

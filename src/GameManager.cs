@@ -103,7 +103,7 @@ public class GameManager : MonoBehaviour
 			{
 				// A discount ends once its end time has passed, or at the next startup if it was
 				// granted for one session only.
-				if (SaveDataManager.Instance.PlaneInfo[PlaneCounter].DiscountEndTimestamp <= (long) (System.DateTime.UtcNow - EpochStart).TotalSeconds || SaveDataManager.Instance.PlaneInfo[PlaneCounter].DiscountThisSessionOnly)
+				if (SaveDataManager.Instance.PlaneInfo[PlaneCounter].DiscountThisSessionOnly ? !HasFinishedStartupProcedure : SaveDataManager.Instance.PlaneInfo[PlaneCounter].DiscountEndTimestamp <= (long) (System.DateTime.UtcNow - EpochStart).TotalSeconds)
 				{
 					SaveDataManager.Instance.PlaneInfo[PlaneCounter].DiscountPercentage = 0;
 				}
@@ -182,8 +182,7 @@ public class GameManager : MonoBehaviour
 		GoogleAnalytics.Instance.LogEvent ("App Launch Info", EventAction, "Levels Failed: " + SaveDataManager.Instance.PlayerAnalytics.TotalFails, 0);
 		GoogleAnalytics.Instance.LogEvent ("App Launch Info", EventAction, "Total Level Plays: " + SaveDataManager.Instance.PlayerAnalytics.TotalLevelPlays, 0);
 		GoogleAnalytics.Instance.LogEvent ("App Launch Info", EventAction, "In-App Money Purchased: " + SaveDataManager.Instance.PlayerAnalytics.TotalMoneyPurchased, 0);
-		// The label says money earned but the value sent is the count of planes unlocked.
-		GoogleAnalytics.Instance.LogEvent ("App Launch Info", EventAction, "Money Earned: " + SaveDataManager.Instance.PlayerAnalytics.TotalPlanesUnlocked, 0);
+		GoogleAnalytics.Instance.LogEvent ("App Launch Info", EventAction, "Planes Unlocked: " + SaveDataManager.Instance.PlayerAnalytics.TotalPlanesUnlocked, 0);
 		GoogleAnalytics.Instance.LogEvent ("App Launch Info", EventAction, "Total Play Time: " + SaveDataManager.Instance.PlayerAnalytics.TotalPlayTime, 0);
 		GoogleAnalytics.Instance.LogEvent ("App Launch Info", EventAction, "Total Rings Collected: " + SaveDataManager.Instance.PlayerAnalytics.TotalRingsCollected, 0);
 		SaveDataManager.Instance.SaveSingle (SaveDataManager.SaveDataTypes.SavedData_Analytics);
@@ -305,8 +304,8 @@ public class GameManager : MonoBehaviour
 		for (int LevelCounter = 0; LevelCounter < SaveDataManager.Instance.LevelInfo.Count; LevelCounter++)
 		{
 			StarsCollectedThisSession += SaveDataManager.Instance.LevelInfo[LevelCounter].StarsUnlocked;
-			// Free flight levels add no stars to the maximum; every other level is worth 3.
-			MaxStars += LevelManager.Instance.IsLevelFreeFlight (LevelCounter) ? 0 : 3;
+			// The training mission and free flight levels add no stars to the maximum; every other level is worth 3.
+			MaxStars += (LevelCounter == 0 || LevelManager.Instance.IsLevelFreeFlight (LevelCounter)) ? 0 : 3;
 		}
 		TotalStarsEarned = StarsCollectedThisSession;
 		TotalStarsPossible = MaxStars;
@@ -437,6 +436,7 @@ public class GameManager : MonoBehaviour
 			if (Length > 0)
 			{
 				SaveDataManager.Instance.PlaneInfo[PlaneReward].DiscountEndTimestamp = (long) (System.DateTime.UtcNow.AddHours (Length) - EpochStart).TotalSeconds;
+				SaveDataManager.Instance.PlaneInfo[PlaneReward].DiscountThisSessionOnly = false;
 			}
 			else
 			{

@@ -1017,6 +1017,8 @@ public class LevelManager : MonoBehaviour {
 				                                           QuestionPopupManager.QuestionTypes.FinalRateGame, "Rate now!", "Return to menu");
 			}
 
+			// Kept for the analytics label below, which reports completions before this one
+			bool HadCompletedBefore = SaveDataManager.Instance.LevelInfo[LevelID].HasCompleted;
 			SaveDataManager.Instance.LevelInfo[LevelID].HasCompleted = true;
 			if(IsLevelBossLevel(LevelID)) {
 				GoogleAnalytics.Instance.LogEvent("Free flight before gold", 
@@ -1035,12 +1037,12 @@ public class LevelManager : MonoBehaviour {
 					switch(SaveDataManager.Instance.PlayerSettings.DifficultyLevel) {
 						case GameManager.DifficultyLevels.Hard: // 1/10 of reward on hard
 							// This uses integer division before rounding. A reward of 1234 gives
-							// 123 on Hard and 246 on Normal. The bonus is not given if the
+							// 123 on Hard and 61 on Normal. The bonus is not given if the
 							// difficulty changed during the level.
 							DifficultyReward = Mathf.RoundToInt(CashReward / 10);
 							break;
-						case GameManager.DifficultyLevels.Normal: // 1/5 of reward on normal
-							DifficultyReward = Mathf.RoundToInt(CashReward / 5);
+						case GameManager.DifficultyLevels.Normal: // 1/20 of reward on normal
+							DifficultyReward = Mathf.RoundToInt(CashReward / 20);
 							break;
 						case GameManager.DifficultyLevels.Easy: // No reward on easy
 						default:
@@ -1060,7 +1062,7 @@ public class LevelManager : MonoBehaviour {
 				
 				// Analytics call
 				GoogleAnalytics.Instance.LogEvent("Level Completed", "(" + ((GameManager.Instance.ActiveControlMode == GameManager.ControlModes.Accelerometer) ? "tilt" : "joystick") + ") Level " + LevelID,
-					                                  "(Total Attempts: " + SaveDataManager.Instance.LevelInfo[LevelID].TotalAttempts + ") (Already Completed: " + SaveDataManager.Instance.LevelInfo[LevelID].HasCompleted + ")",
+					                                  "(Total Attempts: " + SaveDataManager.Instance.LevelInfo[LevelID].TotalAttempts + ") (Already Completed: " + HadCompletedBefore + ")",
 					                                  CashReward);
 				
 				// Actual coins handover
@@ -1181,9 +1183,8 @@ public class LevelManager : MonoBehaviour {
 			Instance.SetLevelState(PlayerLevelStates.Fail);
 		}
 		if(ShowScreen) {
-			// The training fail screen is chosen by the plane at index 0's training state, not by
-			// the plane in use.
-			if(LevelID <= 0 && !SaveDataManager.Instance.PlaneInfo[0].HasCompletedTraining) {
+			// The training fail screen is chosen by the training state of the plane in use.
+			if(LevelID <= 0 && !SaveDataManager.Instance.PlaneInfo[PlaneManager.Instance.CurrentPlane].HasCompletedTraining) {
 				MenuScreenManager.Instance.OpenScreen(MenuScreenManager.ScreenNames.TrainingFail, true);
 			} else {
 				MenuScreenManager.Instance.OpenScreen(MenuScreenManager.ScreenNames.Fail, true);

@@ -74,9 +74,8 @@ public class LevelSelectIconDataHandler : MonoBehaviour
 			}
 			else
 			{
-				// 125.6 seconds gives 2 minutes and 126 % 60 = 6 seconds, shown as "02 : 06"; at
-				// 59.6 seconds the rounding gives 0 : 00.
-				int Minutes = Mathf.FloorToInt(TotalFlightTime / 60.0f);
+				// 125.6 seconds rounds to 126, which gives 2 minutes and 126 % 60 = 6 seconds, shown as "02 : 06".
+				int Minutes = Mathf.RoundToInt(TotalFlightTime) / 60;
 				int Seconds = Mathf.RoundToInt(TotalFlightTime) % 60;
 				LevelReward.text = "total flight time: [FF8800]" +
 					(Minutes.ToString().Length < 1 ? "00" : (Minutes.ToString().Length < 2 ? "0" : string.Empty))

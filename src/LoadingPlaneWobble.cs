@@ -16,8 +16,8 @@ public class LoadingPlaneWobble : MonoBehaviour
 	{
 		// Each frame eases toward a new random offset of up to ±0.2 around the start pose, giving
 		// a jitter; rotation eases at twice the position rate.
-		transform.localEulerAngles = Vector3.Lerp(transform.localEulerAngles, InitialRotation +
-		                                          new Vector3(Random.Range(-WobbleAmount, WobbleAmount), Random.Range(-WobbleAmount, WobbleAmount), Random.Range(-WobbleAmount, WobbleAmount)), Time.deltaTime * 10.0f);
+		transform.localRotation = Quaternion.Lerp(transform.localRotation, Quaternion.Euler(InitialRotation +
+		                                          new Vector3(Random.Range(-WobbleAmount, WobbleAmount), Random.Range(-WobbleAmount, WobbleAmount), Random.Range(-WobbleAmount, WobbleAmount))), Time.deltaTime * 10.0f);
 
 		transform.localPosition = Vector3.Lerp(transform.localPosition, InitialPosition +
 		                                          new Vector3(Random.Range(-WobbleAmount, WobbleAmount), Random.Range(-WobbleAmount, WobbleAmount), Random.Range(-WobbleAmount, WobbleAmount)), Time.deltaTime * 5.0f);

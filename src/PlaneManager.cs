@@ -238,19 +238,16 @@ public class PlaneManager : MonoBehaviour {
 			string ShortRewardLockMsg = Planes[PlaneID].ShortRewardLockMessage;
 			string RewardedLockMsg = Planes[PlaneID].UnlockViaRewardLockMessage;
 
-			int InPlanePrice = 0;
+			int InPlanePrice = SelectedPlane.Price;
 			
 			long UnixAccurateNow2 = (long)(System.DateTime.UtcNow - GameManager.Instance.EpochStart).TotalSeconds;
 			
 			// Price example: 1000 at 25% off shows 1000 - 250 = 750. A discount with its end time
-			// already passed leaves the price at 0 here rather than the full price.
+			// already passed shows the full price; a session-only one lasts the session.
 			if(SaveDataManager.Instance.PlaneInfo[PlaneID].DiscountPercentage > 0){
-				if(SaveDataManager.Instance.PlaneInfo[PlaneID].DiscountEndTimestamp - UnixAccurateNow2 > 0){
+				if(SaveDataManager.Instance.PlaneInfo[PlaneID].DiscountEndTimestamp - UnixAccurateNow2 > 0 || SaveDataManager.Instance.PlaneInfo[PlaneID].DiscountThisSessionOnly){
 					InPlanePrice = Planes[PlaneID].Price - Mathf.RoundToInt(SelectedPlane.Price * (SaveDataManager.Instance.PlaneInfo[PlaneID].DiscountPercentage / 100f));
 				}
-			}
-			else{
-				InPlanePrice = SelectedPlane.Price;
 			}
 			
 			PlaneSelectRightInfo.SetValues(InPlaneName,InPlaneSpeed,InPlaneHandling,InPlaneWeight,InPlaneFuel,InPlaneSeats,InHasPlane,InHasCompletedTraining,

@@ -447,6 +447,8 @@ public class FlightTests
 			PlaceAt (new Vector3 (0f, 2000f, 44000f));
 			Game.Run ("wait 6");
 			Assert.InRange (FlightManager.Instance.TimeInNoFlyZone, 5.9f, 6.1f);
+			// The message counts down the seconds left
+			Assert.Contains ("You're leaving the map! Failure in (4)", Log);
 			PlaceAt (new Vector3 (0f, 2000f, 30000f));
 			Game.Run ("wait 0.1");
 			Assert.Equal (0f, FlightManager.Instance.TimeInNoFlyZone);

@@ -24,6 +24,13 @@ public class MenuTests
 			Assert.Contains ("Page_Lock_Text: complete [FFFF11]mission 3[-] region 1 mission to unlock!", Screen);
 			Assert.Equal (0, LevelSelectScreenManager.Instance.GetCurrentPage ());
 			Assert.False (Game.Find ("Btn_PrevPage"));
+			// With its stars earned the free flight shows its flight time, 119.7 s as two minutes
+			SaveDataManager.Instance.LevelInfo[1].StarsUnlocked = 3;
+			SaveDataManager.Instance.LevelInfo[2].StarsUnlocked = 1;
+			SaveDataManager.Instance.LevelInfo[4].TotalTimePlayed = 119.7f;
+			GameManager.Instance.CalculateLoadedStars ();
+			LevelManager.Instance.UpdateLevelList ();
+			Assert.Contains ("Level_Reward: total flight time: [FF8800]02 : 00[-]", Game.Run ("show"));
 
 			Game.Run ("tap Btn_NextPage", "wait 1");
 			Assert.Equal (1, LevelSelectScreenManager.Instance.GetCurrentPage ());

@@ -30,8 +30,8 @@ public class ResultsTests
 			Game.Run (FlyLevel1);
 			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.Pass));
 			string Screen = Game.Run ("wait 1", "show");
-			// 250 base + 2 stars at 110, and a fifth of that on Normal
-			Assert.Contains ("Pass_Money: +:space:[459F49]$[-]:space:470 / +:space:[459F49]$[-]:space:94 [FFCA28]Normal difficulty bonus[-]", Screen);
+			// 250 base + 2 stars at 110, and a twentieth of that on Normal
+			Assert.Contains ("Pass_Money: +:space:[459F49]$[-]:space:470 / +:space:[459F49]$[-]:space:23 [FFCA28]Normal difficulty bonus[-]", Screen);
 			Assert.Contains ("Pass_StarsUnlocked: Stars Unlocked! / [c][FF8800](2 new!) [55FF33](Score: 100%)[-][/c]", Screen);
 			Assert.Contains ("Review_Title: Pilot Flight Review (Level 1)", Screen);
 			Assert.Contains ("Review_Rating: 100%", Screen);
@@ -45,15 +45,15 @@ public class ResultsTests
 
 			// Coins, stars, level stats and the best rating are kept; the next level opens
 			SaveDataManager Save = SaveDataManager.Instance;
-			Assert.Equal (564, Save.CoinInfo);
-			Assert.Contains ("564", File.ReadAllText (Save.GetFilePath (SaveDataManager.SaveDataTypes.SavedData_Coins)));
+			Assert.Equal (493, Save.CoinInfo);
+			Assert.Contains ("493", File.ReadAllText (Save.GetFilePath (SaveDataManager.SaveDataTypes.SavedData_Coins)));
 			Assert.True (Save.LevelInfo[1].HasCompleted);
 			Assert.Equal (2, Save.LevelInfo[1].StarsUnlocked);
-			Assert.Equal (564, Save.LevelInfo[1].TotalMoneyEarned);
+			Assert.Equal (493, Save.LevelInfo[1].TotalMoneyEarned);
 			Assert.True (Save.LevelInfo[1].TotalTimePlayed > 40f);
 			Assert.Contains ("\"StarsUnlocked\": 2", File.ReadAllText (Save.GetFilePath (SaveDataManager.SaveDataTypes.SavedData_Level)));
 			Assert.Equal (100, PlayerPrefs.GetInt ("PilotRating_1", -1));
-			Assert.Contains ("TopBar_Stars: 2/93", Screen);
+			Assert.Contains ("TopBar_Stars: 2/90", Screen);
 			Game.Run ("tap Btn_Pass_Continue");
 			Assert.False (GameScenes.Levels.IsLevelLocked (2));
 			Assert.False (Game.Find ("Level_2").GetComponent<LevelSelectIconDataHandler> ().LockOverlay.activeSelf);
@@ -120,6 +120,15 @@ public class ResultsTests
 			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.LevelSelect));
 			Assert.Equal (LevelManager.PlayerLevelStates.Menu, LevelManager.Instance.ActiveLevelState);
 			Assert.False (GameScenes.MainMap.activeSelf);
+		}
+		// The training fail screen follows the plane in use, not the trainer
+		using (GameRun Game = GameRun.Started ())
+		{
+			SaveDataManager.Instance.PlaneInfo[0].HasCompletedTraining = SaveDataManager.Instance.PlaneInfo[9].IsOwned = true;
+			Game.Run ("tap Popup_Message", "tap Btn_Play", "wait 1", "tap Level_1", "tap PlaneIcon_9", "tap Btn_Fly", "wait 3");
+			LevelManager.Instance.LevelFailed (LevelManager.FailureReason.Crashed, true);
+			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.TrainingFail));
+			Assert.Contains ("event|Training Failed|Plane 9||0", GoogleAnalytics.Instance.Hits);
 		}
 	}
 
@@ -189,8 +198,8 @@ public class ResultsTests
 				Assert.Equal (Stars[i], SaveDataManager.Instance.LevelInfo[1].StarsUnlocked);
 				Coins[i] = SaveDataManager.Instance.CoinInfo - Before;
 			}
-			// 250 base, 110 a new star, a fifth more on Normal
-			Assert.Equal (new[] { 300, 432, 300, 432, 432 }, Coins);
+			// 250 base, 110 a new star, a twentieth more on Normal
+			Assert.Equal (new[] { 262, 378, 262, 378, 378 }, Coins);
 			Assert.Equal (new[] { "star_on", "star_on", "star_on" }, GameScenes.ResultsStars.StarSprites.Select (Star => Star.spriteName));
 			Assert.Contains ("Pass_StarsHint: [FFCA28]Every star of this level unlocked", Game.Run ("show"));
 		}
@@ -218,11 +227,11 @@ public class ResultsTests
 			// The next flight on Normal has its bonus again; Easy has none
 			Game.Run ("tap Popup_Message", "tap Btn_Pass_Retry", "wait 3");
 			LevelManager.Instance.LevelComplete ();
-			Assert.Equal (767 + 300, SaveDataManager.Instance.CoinInfo);
+			Assert.Equal (767 + 262, SaveDataManager.Instance.CoinInfo);
 			GameManager.Instance.SetDifficultyLevel (GameManager.DifficultyLevels.Easy);
 			Game.Run ("tap Btn_Pass_Retry", "wait 3");
 			LevelManager.Instance.LevelComplete ();
-			Assert.Equal (1067 + 250, SaveDataManager.Instance.CoinInfo);
+			Assert.Equal (1029 + 250, SaveDataManager.Instance.CoinInfo);
 		}
 	}
 
@@ -245,9 +254,9 @@ public class ResultsTests
 			TimerManager.Instance.TimeRemaining = 0.5f;
 			Game.Run ("wait 1");
 			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.Pass));
-			// 750 base + 2 stars at 210, a fifth of that, and 3 x 1500
-			Assert.Equal (1170 + 234 + 4500, SaveDataManager.Instance.CoinInfo);
-			Assert.Contains ("Pass_Money: +:space:[459F49]$[-]:space:5,670 / +:space:[459F49]$[-]:space:234", Game.Run ("show"));
+			// 750 base + 2 stars at 210, a twentieth of that, and 3 x 1500
+			Assert.Equal (1170 + 58 + 4500, SaveDataManager.Instance.CoinInfo);
+			Assert.Contains ("Pass_Money: +:space:[459F49]$[-]:space:5,670 / +:space:[459F49]$[-]:space:58", Game.Run ("show"));
 		}
 	}
 
@@ -282,6 +291,7 @@ public class ResultsTests
 		{
 			LevelManager.Instance.LevelComplete ();
 			Assert.Equal (100, PlayerPrefs.GetInt ("PilotRating_1", -1));
+			Assert.Contains ("(Already Completed: False)", GoogleAnalytics.Instance.Hits.Last (Hit => Hit.Contains ("Level Completed")));
 
 			Game.Run ("tap Btn_Pass_Retry", "wait 3");
 			ScoreOnly (0.6f);
@@ -291,6 +301,7 @@ public class ResultsTests
 			Assert.Contains ("(0 new!) [55FF33](Score: 60%)", Screen);
 			Assert.Equal (100, PlayerPrefs.GetInt ("PilotRating_1", -1));
 			Assert.Equal (2, SaveDataManager.Instance.LevelInfo[1].StarsUnlocked);
+			Assert.Contains ("(Already Completed: True)", GoogleAnalytics.Instance.Hits.Last (Hit => Hit.Contains ("Level Completed")));
 		}
 	}
 }

@@ -76,6 +76,23 @@ public class SaveAndPopupTests
 			Assert.All (SaveDataManager.Instance.PlaneInfo.Where ((Info, Index) => Index != 2), Info => Assert.Equal (0, Info.DiscountPercentage));
 			Assert.False (RewardNotifyManager.Instance.RewardContainer.activeSelf);
 		}
+		// A session-only discount lasts through the plane list's refreshes and ends at the next start;
+		// a timed one pushed after it lasts
+		string DataPath;
+		using (GameRun Game = GameRun.Started ())
+		{
+			DataPath = Game.DataPath;
+			Game.Run ("tap Popup_Message", "notify discount 30:2:0", "tap Popup_Reward", "tap Btn_Play", "wait 1", "tap Level_1", "tap PlaneIcon_2");
+			Assert.Contains ("PlaneInfo_Price: [459F49]$[-]:space:6,300", Game.Run ("show"));
+			Game.Run ("quit");
+		}
+		using (GameRun Game = GameRun.Started (DataPath))
+		{
+			Game.Run ("tap Btn_Play", "wait 1", "tap Level_1", "tap PlaneIcon_2");
+			Assert.Contains ("PlaneInfo_Price: [459F49]$[-]:space:9,000", Game.Run ("show"));
+			Game.Run ("notify discount 30:2:48", "tap Popup_Reward", "tap PlaneIcon_1", "tap PlaneIcon_2");
+			Assert.Contains ("PlaneInfo_Price: [459F49]$[-]:space:6,300", Game.Run ("show"));
+		}
 	}
 
 	[Fact]
