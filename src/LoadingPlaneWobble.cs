@@ -16,7 +16,7 @@ public class LoadingPlaneWobble : MonoBehaviour
 	{
 		// Each frame eases toward a new random offset of up to ±0.2 around the start pose, giving
 		// a jitter; rotation eases at twice the position rate.
-		transform.localRotation = Quaternion.Lerp(transform.localRotation, Quaternion.Euler(InitialRotation +
+		transform.localRotation = Quaternion.Slerp(transform.localRotation, Quaternion.Euler(InitialRotation +
 		                                          new Vector3(Random.Range(-WobbleAmount, WobbleAmount), Random.Range(-WobbleAmount, WobbleAmount), Random.Range(-WobbleAmount, WobbleAmount))), Time.deltaTime * 10.0f);
 
 		transform.localPosition = Vector3.Lerp(transform.localPosition, InitialPosition +
