@@ -88,8 +88,11 @@ public static partial class GameScenes
 		}
 		Label (Screen (MenuScreenManager.ScreenNames.Intro), "Intro_Title", "Flight School");
 		Label (Screen (MenuScreenManager.ScreenNames.Loading), "Loading_Text", "Loading mission..");
-		// The intro screen makes room for the top banner while it is open
-		Add<UIWidget> (Screen (MenuScreenManager.ScreenNames.Intro), "Intro_Banner").gameObject.AddComponent<DisplayGoogleBannerSelfPos> ();
+		// The intro screen makes room for the top banner while it is open: the strip's edges sit on the
+		// screen's top edge, and the room pushed onto its bottom edge becomes its height
+		UIWidget Banner = Add<UIWidget> (Screen (MenuScreenManager.ScreenNames.Intro), "Intro_Banner");
+		Banner.SetAnchor (UiRoot, 0f, 0, 1f, 0, 1f, 0, 1f, 0);
+		Banner.gameObject.AddComponent<DisplayGoogleBannerSelfPos> ();
 
 		BuildCatalogue ();
 

@@ -22,10 +22,11 @@ public static partial class GameScenes
 		CoinPack.ProductID = "coins_pack_small";
 		Game.PriceHandlers.Add (CoinPack);
 
-		// Shown over everything when a save file cannot be read
+		// Shown over everything when a save file cannot be read, closed with its button
 		Game.InvalidSaveScreen = Obj (UiRoot, "InvalidSaveScreen", false);
 		Label (Game.InvalidSaveScreen, "InvalidSave_Heading", "Save data damaged!");
 		Label (Game.InvalidSaveScreen, "InvalidSave_Text", "Part of your saved progress could not be read.\nIt has been kept as it was and nothing will be saved over it; restart the game to try again.");
+		Label (Popup (Game.InvalidSaveScreen, "Btn_InvalidSave_Close", PopupTapHandler.TapActions.CloseInvalidSave, true), "InvalidSave_Close", "Continue");
 
 		// The world map, off until the game has started up
 		MapChunks = Add<MapChunkManager> (Managers, "MapChunkManager");

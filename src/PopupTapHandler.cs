@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Sits on a popup's tappable object (the popup itself, or its yes/no buttons) and passes a tap
+/// Sits on a popup's tappable object (the popup itself, or its buttons) and passes a tap
 /// on to the popup's manager.
 /// </summary>
 public class PopupTapHandler : MonoBehaviour {
@@ -9,6 +9,7 @@ public class PopupTapHandler : MonoBehaviour {
 		CloseMessage,
 		CloseReward,
 		ClosePlaneUnlocked,
+		CloseInvalidSave,
 		QuestionYes,
 		QuestionNo
 	}
@@ -20,6 +21,7 @@ public class PopupTapHandler : MonoBehaviour {
 		case TapActions.CloseMessage: MessagePopupHandler.Instance.Close(); break;
 		case TapActions.CloseReward: RewardNotifyManager.Instance.Close(); break;
 		case TapActions.ClosePlaneUnlocked: PlaneUnlockedPopupManager.Instance.Close(); break;
+		case TapActions.CloseInvalidSave: GameManager.Instance.HideInvalidSaveScreen(); break;
 		case TapActions.QuestionYes: QuestionPopupManager.Instance.OnYes(); break;
 		case TapActions.QuestionNo: QuestionPopupManager.Instance.OnNo(); break;
 		}

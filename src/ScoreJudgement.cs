@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Judges a flight from what FlightManager saw: the landing, the landing gear, the time used against
-/// the level's time, crashes and time spent off the map. Each judged point adds one passenger comment
+/// the level's time and time spent off the map. Each judged point adds one passenger comment
 /// and a weighted part of the 0..1 pilot report.
 /// </summary>
 public class ScoreJudgement : MonoBehaviour
@@ -16,12 +16,11 @@ public class ScoreJudgement : MonoBehaviour
 	// One passenger comment a judged point of the last report
 	public List<string> PassengerFeedback = new List<string>();
 
-	// How much each judged point counts towards the report, together 1
-	public float LandingWeight = .35f;
-	public float GearWeight = .15f;
-	public float TimeWeight = .25f;
-	public float CrashWeight = .15f;
-	public float MapWeight = .1f;
+	// How much each judged point counts towards the report, together 1 (7:3:5:2)
+	public float LandingWeight = 7f / 17f;
+	public float GearWeight = 3f / 17f;
+	public float TimeWeight = 5f / 17f;
+	public float MapWeight = 2f / 17f;
 
 	// Watched during the flight
 	private int Touchdowns;
@@ -72,7 +71,6 @@ public class ScoreJudgement : MonoBehaviour
 		Score += JudgeLanding() * LandingWeight;
 		Score += JudgeGear() * GearWeight;
 		Score += JudgeTime() * TimeWeight;
-		Score += JudgeCrashes() * CrashWeight;
 		Score += JudgeMap() * MapWeight;
 		Score = Mathf.Clamp01(Score);
 
@@ -139,7 +137,7 @@ public class ScoreJudgement : MonoBehaviour
 	private float JudgeTime()
 	{
 		LevelDataHandler Level = FlightManager.Instance.LoadedLevelPrefab;
-		if (Level == null || Level.TotalLevelTime <= 0f)
+		if (Level == null || !Level.IsLevelTimed || Level.TotalLevelTime <= 0f)
 		{
 			PassengerFeedback.Add("No rush on this flight, a relaxing trip.");
 			return 1f;
@@ -163,18 +161,6 @@ public class ScoreJudgement : MonoBehaviour
 		}
 		PassengerFeedback.Add("We arrived late!");
 		return .2f;
-	}
-
-	private float JudgeCrashes()
-	{
-		int Crashes = FlightManager.Instance.TotalChainedCrashes;
-		if (Crashes <= 0)
-		{
-			PassengerFeedback.Add("Not a scratch on the plane, I feel safe with this pilot.");
-			return 1f;
-		}
-		PassengerFeedback.Add("The plane was wrecked " + Crashes + (Crashes == 1 ? " time" : " times") + " on the way here!");
-		return Mathf.Clamp01(1f - Crashes * .35f);
 	}
 
 	// Time off the map against the time that fails the level

@@ -14,7 +14,7 @@ public class ResultsTests
 	{
 		ScoreJudgement Judge = ScoreJudgement.Instance;
 		Judge.LandingWeight = Score;
-		Judge.GearWeight = Judge.TimeWeight = Judge.CrashWeight = Judge.MapWeight = 0f;
+		Judge.GearWeight = Judge.TimeWeight = Judge.MapWeight = 0f;
 	}
 
 	static string Line (string Screen, string Name)
@@ -27,6 +27,8 @@ public class ResultsTests
 	{
 		using (GameRun Game = GameRun.Flying (1))
 		{
+			// Level 1 is untimed: flown for longer than its level time it is still not late
+			FlightManager.Instance.LoadedLevelPrefab.TotalLevelTime = 30f;
 			Game.Run (FlyLevel1);
 			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.Pass));
 			string Screen = Game.Run ("wait 1", "show");
@@ -36,7 +38,8 @@ public class ResultsTests
 			Assert.Contains ("Review_Title: Pilot Flight Review (Level 1)", Screen);
 			Assert.Contains ("Review_Rating: 100%", Screen);
 			Assert.Contains ("What a smooth landing", Line (Screen, "Review_Feedback"));
-			Assert.Equal (5, ScoreJudgement.Instance.PassengerFeedback.Count);
+			Assert.Contains ("No rush on this flight", Line (Screen, "Review_Feedback"));
+			Assert.Equal (4, ScoreJudgement.Instance.PassengerFeedback.Count);
 			Assert.Contains ("- We never strayed off the map.", Line (Screen, "Pass_PassengerFeedback"));
 			Assert.Contains (Line (Screen, "Pass_PositiveMessage").Substring (22), GameScenes.Screen (MenuScreenManager.ScreenNames.Pass).GetComponentInChildren<DisplayRandomPositiveMessage> ().PositivePhrases);
 			Assert.Contains ("Pass_StarsHint: Hint: find the hidden [FFCA28]bonus star[-]", Screen);

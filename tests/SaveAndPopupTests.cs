@@ -49,7 +49,8 @@ public class SaveAndPopupTests
 		using (GameRun Third = GameRun.Started (DataPath))
 		{
 			Assert.True (GameManager.Instance.InvalidSaveScreen.activeSelf);
-			Third.Run ("tap Opt_Sound", "quit");
+			Third.Run ("tap Opt_Sound", "tap Btn_InvalidSave_Close", "quit");
+			Assert.False (GameManager.Instance.InvalidSaveScreen.activeSelf);
 		}
 		Assert.Equal ("{ broken", File.ReadAllText (SettingsFile));
 	}

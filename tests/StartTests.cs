@@ -29,4 +29,20 @@ public class StartTests
 			Assert.Equal (10, GameScenes.Levels.LevelSelectContainer.transform.childCount);
 		}
 	}
+
+	[Fact]
+	public void TheIntroScreenMakesRoomForTheTopBannerWhileItIsOpen ()
+	{
+		using (GameRun Game = GameRun.Started ())
+		{
+			// A 50 high banner at 720 pixels, in density pixels at 320 dpi
+			AdMob_Manager Ads = AdMob_Manager.Instance;
+			Assert.True (Ads.BannerWantedVisible);
+			Assert.Equal (25, Game.Find ("Intro_Banner").GetComponent<UIWidget> ().height);
+			Game.Run ("tap Popup_Message", "tap Btn_Feedback");
+			Assert.True (Ads.BannerHiddenByOverlay);
+			Game.Run ("tap Btn_Feedback_Close", "tap Btn_Play");
+			Assert.False (Ads.BannerWantedVisible || Ads.BannerHiddenByOverlay);
+		}
+	}
 }
