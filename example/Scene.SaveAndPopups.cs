@@ -19,7 +19,6 @@ public static partial class GameScenes
 		Game.TotalRingsHandler = Label (TopBar, "TopBar_Rings").gameObject.AddComponent<TotalRingsHandler> ();
 		// The coin pack on sale beside the cash total, priced by the store
 		IAB_PriceHandler CoinPack = Label (TopBar, "TopBar_CoinPack_Price").gameObject.AddComponent<IAB_PriceHandler> ();
-		CoinPack.ProductID = "coins_pack_small";
 		Game.PriceHandlers.Add (CoinPack);
 
 		// Shown over everything when a save file cannot be read

@@ -127,11 +127,6 @@ public class SaveDataManager : MonoBehaviour {
 			Debug.LogWarning("Save file " + FilePath + " could not be read: " + LoadException.Message);
 		}
 
-		// A list holding a null record counts as unreadable too.
-		if(Loaded is System.Collections.IList LoadedList && LoadedList.Contains(null)){
-			Loaded = default;
-		}
-
 		if(Loaded == null){
 			UnreadableParts.Add(Type);
 		}
@@ -164,12 +159,7 @@ public class SaveDataManager : MonoBehaviour {
 		default: Data = CoinInfo; break;
 		}
 
-		// Written beside the old file first, then moved over it, so a stop halfway leaves the old
-		// file whole.
-		string FilePath = GetFilePath(Type);
-		string TempPath = FilePath + ".tmp";
-		File.WriteAllText(TempPath, JsonSerializer.Serialize(Data, Data.GetType(), JsonOptions));
-		File.Move(TempPath, FilePath, true);
+		File.WriteAllText(GetFilePath(Type), JsonSerializer.Serialize(Data, Data.GetType(), JsonOptions));
 	}
 
 	public void SaveData(){

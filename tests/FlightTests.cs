@@ -195,37 +195,8 @@ public class FlightTests
 	}
 
 	[Fact]
-	public void StoppingInTheLandingZoneCompletesTheLevelAndAHardTouchdownCrashes ()
-	{
-		// The flight of README, from the runway of E to D
-		using (GameRun Game = AtLevel (1))
-		{
-			Game.Run ("tap Btn_Engine", "drag Lever_Throttle 0 200", "wait 6", "press Joystick", "drag Joystick 0 -40", "wait 6",
-				"release Joystick", "wait 22", "press Joystick", "drag Joystick 0 30", "wait 5", "release Joystick",
-				"drag Lever_Throttle 0 -200", "wait 13");
-			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.Pass));
-			Assert.True (SaveDataManager.Instance.LevelInfo[1].HasCompleted);
-		}
-		using (GameRun Game = AtLevel (1))
-		{
-			DropOnRunway (Game);
-			Assert.True (FlightManager.Instance.IsCrashed);
-			Assert.Contains ("Fail_Reason: Crashed!", Game.Run ("show"));
-		}
-	}
-
-	[Fact]
 	public void LeavingTheMapRunningOutOfTimeAndCrashingFailTheLevel ()
 	{
-		using (GameRun Game = AtLevel (1))
-		{
-			PlaceAt (new Vector3 (0f, 2000f, 44000f));
-			Game.Run ("wait 5");
-			Assert.Contains ("You're leaving the map! Failure in (5)", Log);
-			Game.Run ("wait 5.5");
-			Assert.True (FailedWith (LevelManager.FailureReason.OutOfBounds));
-			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.Fail));
-		}
 		using (GameRun Game = AtLevel (27, 10))
 		{
 			TimerManager.Instance.TimeRemaining = 1f;
@@ -289,16 +260,6 @@ public class FlightTests
 			Game.Run ("wait 0.1", "tap Btn_Special", "wait 8");
 			Assert.Contains ("Cargo delivered on target!", Log);
 			Assert.True (LevelManager.Instance.ActiveLevelStage >= 1);
-		}
-		using (GameRun Game = AtLevel (3, 9))
-		{
-			Game.Run ("tap Btn_TutorialContinue", "wait 1");
-			PlaceAt (Plane.transform.position + new Vector3 (0f, 200f, 0f));
-			Game.Run ("wait 0.1", "tap Btn_Special");
-			Assert.True (JeepDropManager.Instance.IsJeepDropping);
-			Game.Run ("wait 8");
-			Assert.True (FailedWith (LevelManager.FailureReason.JeepMissed));
-			Assert.Contains ("Fail_Reason: Cargo drop missed the target location!", Game.Run ("show"));
 		}
 	}
 

@@ -67,7 +67,9 @@ public class ResultsTests
 		using (GameRun Game = GameRun.Flying (3, 9, Save => { Save.LevelInfo[3].TotalFails = 4; }))
 		{
 			// The cargo let go on the runway misses the drop zone
-			Game.Run ("tap Btn_Special", "wait 2");
+			Game.Run ("tap Btn_Special");
+			Assert.True (JeepDropManager.Instance.IsJeepDropping);
+			Game.Run ("wait 2");
 			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.Fail));
 			string Screen = Game.Run ("show");
 			Assert.Contains ("Fail_Reason: Cargo drop missed the target location!", Screen);
@@ -256,10 +258,13 @@ public class ResultsTests
 	{
 		using (GameRun Game = GameRun.Flying (3, 9, Save => { Save.LevelInfo[3].TotalFails = 3; }))
 		{
-			Game.Run ("tap Btn_Special", "wait 2");
+			FlightManager.Instance.OnCrashed ();
+			Game.Run ("wait 1");
 			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.Fail));
 			Assert.False (QuestionPopupManager.Instance.QuestionContainer.activeSelf);
-			Game.Run ("tap Btn_Fail_Retry", "wait 3", "tap Btn_Special", "wait 2");
+			Game.Run ("tap Btn_Fail_Retry", "wait 3");
+			FlightManager.Instance.OnCrashed ();
+			Game.Run ("wait 1");
 			Assert.True (QuestionPopupManager.Instance.QuestionContainer.activeSelf);
 			// Keep playing leaves the level as it was
 			Game.Run ("tap Btn_Question_No");

@@ -5,11 +5,7 @@ using UnityEngine;
 
 namespace GoogleMobileAds.Api {
 	public class AdSize {
-		public static readonly AdSize SmartBanner = new AdSize("SmartBanner");
-
-		public readonly string Name;
-
-		public AdSize(string Name) { this.Name = Name; }
+		public static readonly AdSize SmartBanner = new AdSize();
 	}
 
 	public enum AdPosition { Top }
@@ -17,8 +13,6 @@ namespace GoogleMobileAds.Api {
 
 public class AdMob_Manager : MonoBehaviour {
 	public static AdMob_Manager Instance;
-
-	public bool IsInitialised;
 
 	// Banner: the last request, whether the game wants it on screen, and whether a popup covers it.
 	public bool BannerRequested;
@@ -36,14 +30,12 @@ public class AdMob_Manager : MonoBehaviour {
 	/// No ad is ever filled.
 	/// </summary>
 	public bool IntIsReady { get { return false; } }
-	public bool BannerIsVisible { get { return false; } }
 
 	void Awake() {
 		Instance = this;
 	}
 
 	public void Init() {
-		IsInitialised = true;
 	}
 
 	public void LoadBanner(GoogleMobileAds.Api.AdSize Size, GoogleMobileAds.Api.AdPosition Position, bool Show) {

@@ -13,14 +13,11 @@ public class GoogleAnalytics : MonoBehaviour {
 	/// </summary>
 	public List<string> Hits = new List<string>();
 
-	public bool IsInitialised { get; private set; }
-
 	void Awake() {
 		Instance = this;
 	}
 
 	public void Init() {
-		IsInitialised = true;
 		Debug.Log("GoogleAnalytics: started, version " + AppVersion);
 	}
 

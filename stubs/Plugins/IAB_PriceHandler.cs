@@ -3,9 +3,6 @@ using UnityEngine;
 
 public class IAB_PriceHandler : MonoBehaviour {
 	public const string UnavailableText = "Unavailable";
-	public const string OwnedText = "Owned";
-
-	public string ProductID = string.Empty;
 
 	/// <summary>
 	/// The label to fill; the UILabel on this object when not set.

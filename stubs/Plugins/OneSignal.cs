@@ -1,21 +1,16 @@
-// Stand-in for the OneSignal push-notification plug-in: keeps the handler and settings the game gives
-// it; Deliver (the host's `notify` command) hands a notification to the kept handler.
+// Stand-in for the OneSignal push-notification plug-in: keeps the handler, tags, subscription and
+// vibration the game gives it; Deliver (the host's `notify` command) hands one to the handler.
 using System.Collections.Generic;
 
 public static class OneSignal {
 	public delegate void NotificationReceived(string Message, Dictionary<string, object> AdditionalData, bool IsActive);
 
-	public static string AppID;
-	public static string GoogleProjectNumber;
 	public static NotificationReceived Handler;
 	public static Dictionary<string, string> Tags = new Dictionary<string, string>();
 	public static bool Subscribed = true;
 	public static bool VibrateEnabled = true;
-	public static bool SoundEnabled = true;
 
 	public static void Init(string AppID, string GoogleProjectNumber, NotificationReceived Handler) {
-		OneSignal.AppID = AppID;
-		OneSignal.GoogleProjectNumber = GoogleProjectNumber;
 		OneSignal.Handler = Handler;
 	}
 
@@ -25,7 +20,7 @@ public static class OneSignal {
 
 	public static void EnableVibrate(bool Enabled) { VibrateEnabled = Enabled; }
 
-	public static void EnableSound(bool Enabled) { SoundEnabled = Enabled; }
+	public static void EnableSound(bool Enabled) { }
 
 	/// <summary>
 	/// A notification arrives while the app runs; false when no handler was given yet.

@@ -5,11 +5,11 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+	public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
-	public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
+	public enum ThreadPriority { Low = 0, Normal = 2 }
 
-	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
+	public enum ScreenOrientation { LandscapeLeft = 3, LandscapeRight = 4 }
 
 	public static class SleepTimeout
 	{
@@ -39,7 +39,6 @@ namespace UnityEngine
 
 		public static int targetFrameRate { get; set; } = -1;
 		public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
-		public static string version { get; set; } = "1.0";
 
 		// Every address OpenURL was asked to open, in order.
 		public static readonly List<string> OpenedURLs = new List<string>();
@@ -56,7 +55,6 @@ namespace UnityEngine
 			logMessageReceived = null;
 			targetFrameRate = -1;
 			backgroundLoadingPriority = ThreadPriority.Normal;
-			version = "1.0";
 			OpenedURLs.Clear();
 		}
 	}
@@ -65,7 +63,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Write(message, LogType.Log, ""); }
-		public static void Log(object message, Object context) { Write(message, LogType.Log, ""); }
 		public static void LogWarning(object message) { Write(message, LogType.Warning, ""); }
 		public static void LogWarning(object message, Object context) { Write(message, LogType.Warning, ""); }
 		public static void LogError(object message) { Write(message, LogType.Error, System.Environment.StackTrace); }
@@ -129,7 +126,7 @@ namespace UnityEngine
 	{
 		int mask;
 
-		public int value { get { return mask; } set { mask = value; } }
+		public int value { get { return mask; } }
 
 		public static implicit operator int(LayerMask m) { return m.mask; }
 		public static implicit operator LayerMask(int value) { return new LayerMask { mask = value }; }

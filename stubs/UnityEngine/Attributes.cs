@@ -13,24 +13,19 @@ namespace UnityEngine
 	public sealed class SpaceAttribute : Attribute
 	{
 		public SpaceAttribute() { }
-		public SpaceAttribute(float height) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class MultilineAttribute : Attribute
 	{
 		public MultilineAttribute() { }
-		public MultilineAttribute(int lines) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
 
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute { }
-
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
 	public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
 
-	public enum ConfigurableJointMotion { Locked = 0, Limited = 1, Free = 2 }
+	public enum ConfigurableJointMotion { Locked = 0 }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Component, Behaviour and MonoBehaviour with coroutines and Invoke.
+// Stand-in for the Unity engine: Component, Behaviour and MonoBehaviour with coroutines.
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
@@ -9,17 +9,11 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+		public string tag { get { return gameObject.tag; } }
 
 		public bool CompareTag(string tag) { return gameObject.tag == tag; }
-		public Component GetComponent(System.Type type) { return gameObject.GetComponent(type); }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, null, options); }
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -47,7 +41,7 @@ namespace UnityEngine
 		internal readonly List<Coroutine> routines = new List<Coroutine>();
 
 		// Runs the routine at once up to its first yield; it is resumed by the player loop.
-		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartRoutine(this, routine, null, false); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartRoutine(this, routine); }
 
 		public Coroutine StartCoroutine(string methodName, object value = null)
 		{
@@ -58,40 +52,7 @@ namespace UnityEngine
 				return null;
 			}
 			var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-			return EngineHost.StartRoutine(this, routine, methodName, false);
-		}
-
-		public void StopCoroutine(IEnumerator routine) { StopWhere(c => c.routine == routine); }
-		public void StopCoroutine(Coroutine routine) { StopWhere(c => c == routine); }
-		public void StopCoroutine(string methodName) { StopWhere(c => c.methodName == methodName); }
-		public void StopAllCoroutines() { StopWhere(c => !c.isInvoke); }
-
-		public void Invoke(string methodName, float time) { StartInvoke(methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { StartInvoke(methodName, time, repeatRate); }
-		public void CancelInvoke() { StopWhere(c => c.isInvoke); }
-		public void CancelInvoke(string methodName) { StopWhere(c => c.isInvoke && c.methodName == methodName); }
-		public bool IsInvoking(string methodName) { return routines.Exists(c => c.isInvoke && !c.done && c.methodName == methodName); }
-
-		void StartInvoke(string methodName, float time, float repeatRate)
-		{
-			MethodInfo m = EngineHost.FindMessageMethod(GetType(), methodName, null);
-			if (m == null || m.GetParameters().Length != 0)
-			{
-				Debug.LogError("Trying to Invoke method: " + GetType().Name + "." + methodName + " couldn't be called.");
-				return;
-			}
-			EngineHost.StartRoutine(this, InvokeRoutine(m, time, repeatRate), methodName, true);
-		}
-
-		IEnumerator InvokeRoutine(MethodInfo m, float time, float repeatRate)
-		{
-			yield return new WaitForSeconds(time);
-			while (true)
-			{
-				EngineHost.Call(this, m, null);
-				if (repeatRate < 0f) yield break;
-				yield return new WaitForSeconds(repeatRate);
-			}
+			return EngineHost.StartRoutine(this, routine);
 		}
 
 		internal void StopWhere(System.Predicate<Coroutine> match)
@@ -109,8 +70,7 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string methodName;
-		internal bool done, isInvoke;
+		internal bool done;
 		internal object waitingOn;
 		internal long resumeFrame;
 		internal double resumeTime;
@@ -120,12 +80,6 @@ namespace UnityEngine
 	{
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
-	}
-
-	public sealed class WaitForSecondsRealtime : YieldInstruction
-	{
-		internal readonly float seconds;
-		public WaitForSecondsRealtime(float time) { seconds = time; }
 	}
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }

@@ -17,7 +17,6 @@ namespace UnityEngine
 		internal static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
 		internal static readonly Dictionary<string, System.Action> scenes = new Dictionary<string, System.Action>();
 		internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
-		internal static string activeScene = "";
 		internal static int deferDepth;
 		static readonly List<KeyValuePair<Object, double>> pendingDestroys = new List<KeyValuePair<Object, double>>();
 		static bool inFrame, inEndOfFrame;
@@ -52,7 +51,6 @@ namespace UnityEngine
 				GameObject go = t.gameObject;
 				if (!go.isAsset && !go.dontDestroyOnLoad) DestroyNow(go);
 			}
-			activeScene = name;
 			deferDepth++;
 			try { build(); }
 			finally { deferDepth--; }
@@ -137,7 +135,6 @@ namespace UnityEngine
 			loads.Clear();
 			scenes.Clear();
 			resources.Clear();
-			activeScene = "";
 			deferDepth = 0;
 			inFrame = inEndOfFrame = false;
 			FrameRate = 60f;
@@ -159,7 +156,7 @@ namespace UnityEngine
 		{
 			if (deferDepth > 0 || b.destroyed) return;
 			bool active = b.gameObject.activeInHierarchy;
-			if (!active && b.routines.Count > 0) b.StopWhere(c => !c.isInvoke);
+			if (!active && b.routines.Count > 0) b.StopWhere(c => true);
 			if (active && !b.awoken)
 			{
 				b.awoken = true;
@@ -198,7 +195,7 @@ namespace UnityEngine
 				b.started = true;
 				MethodInfo start = MethodsOf(b).Start;
 				object result = Call(b, start, null);
-				if (result is IEnumerator routine) StartRoutine(b, routine, "Start", false);
+				if (result is IEnumerator routine) StartRoutine(b, routine);
 			}
 		}
 
@@ -298,15 +295,15 @@ namespace UnityEngine
 
 		// ---- coroutines ----
 
-		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine, string methodName, bool isInvoke)
+		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
-			if (!isInvoke && !owner.gameObject.activeInHierarchy)
+			if (!owner.gameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { owner = owner, routine = routine, methodName = methodName, isInvoke = isInvoke };
+			var c = new Coroutine { owner = owner, routine = routine };
 			owner.routines.Add(c);
 			coroutines.Add(c);
 			Step(c);
@@ -335,9 +332,8 @@ namespace UnityEngine
 			object current = c.routine.Current;
 			c.waitingOn = current;
 			if (current is WaitForSeconds seconds) c.resumeTime = Time.timeD + seconds.seconds;
-			else if (current is WaitForSecondsRealtime real) c.resumeTime = Time.unscaledTimeD + real.seconds;
 			else if (current is WaitForEndOfFrame) c.resumeFrame = inFrame && !inEndOfFrame ? Time.frameCount : Time.frameCount + 1;
-			else if (current is IEnumerator nested) c.waitingOn = StartRoutine(c.owner, nested, null, c.isInvoke);
+			else if (current is IEnumerator nested) c.waitingOn = StartRoutine(c.owner, nested);
 			else c.resumeFrame = Time.frameCount + 1;
 		}
 
@@ -346,7 +342,6 @@ namespace UnityEngine
 			switch (c.waitingOn)
 			{
 				case WaitForSeconds _: return Time.timeD >= c.resumeTime - 1e-6;
-				case WaitForSecondsRealtime _: return Time.unscaledTimeD >= c.resumeTime - 1e-6;
 				case AsyncOperation op: return op.isDone;
 				case Coroutine other: return other.done;
 				default: return Time.frameCount >= c.resumeFrame;
@@ -358,7 +353,7 @@ namespace UnityEngine
 			foreach (Coroutine c in coroutines.ToArray())
 			{
 				if (c.done) continue;
-				if (!c.owner || (!c.isInvoke && !c.owner.gameObject.activeInHierarchy))
+				if (!c.owner || !c.owner.gameObject.activeInHierarchy)
 				{
 					c.done = true;
 					continue;
@@ -371,7 +366,7 @@ namespace UnityEngine
 		// ---- scenes and resources ----
 
 		// Resource requests finish on the next frame; a scene load reaches 0.9 on the next frame and
-		// is built on the one after (once allowSceneActivation is true).
+		// is built on the one after.
 		static void AdvanceLoads()
 		{
 			foreach (AsyncOperation op in loads.ToArray())
@@ -383,7 +378,7 @@ namespace UnityEngine
 					Finish(op);
 				}
 				else if (op.frames == 1) op.progress = 0.9f;
-				else if (op.allowSceneActivation)
+				else
 				{
 					LoadScene(op.sceneName);
 					Finish(op);

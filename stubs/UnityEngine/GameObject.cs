@@ -17,8 +17,6 @@ namespace UnityEngine
 		public int layer { get; set; }
 		public string tag { get; set; } = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -28,13 +26,7 @@ namespace UnityEngine
 			EngineHost.roots.Add(transformField);
 		}
 
-		public GameObject(string name, params System.Type[] components) : this(name)
-		{
-			foreach (System.Type t in components) AddComponent(t);
-		}
-
 		public Transform transform { get { return transformField; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeSelfField; } }
 
 		// Prefab assets registered with the host are never active in the scene.
@@ -54,8 +46,6 @@ namespace UnityEngine
 			activeSelfField = value;
 			EngineHost.RefreshTree(this);
 		}
-
-		public bool CompareTag(string tag) { return this.tag == tag; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -114,16 +104,6 @@ namespace UnityEngine
 			found.AddRange(go.GetComponents<T>());
 			foreach (Transform child in go.transform.children)
 				CollectInChildren(child.gameObject, includeInactive, found);
-		}
-
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = transform; t != null; t = t.parentField)
-			{
-				T found = t.gameObject.activeInHierarchy ? t.gameObject.GetComponent<T>() : default(T);
-				if (found != null) return found;
-			}
-			return default(T);
 		}
 
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }

@@ -5,25 +5,13 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-
 	public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
 
-	[Flags]
-	public enum RigidbodyConstraints
-	{
-		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
-		FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
-	}
-
-	// Friction of a collider's surface. Colliders keep the very instance they are given (material and sharedMaterial are the same).
+	// Friction of a collider's surface. Colliders keep the very instance they are given.
 	public class PhysicMaterial : Object
 	{
 		public float dynamicFriction { get; set; } = 0.6f;
-		public float staticFriction { get; set; } = 0.6f;
-		public float bounciness { get; set; }
 
-		public PhysicMaterial() { }
 		public PhysicMaterial(string name) { this.name = name; }
 	}
 
@@ -32,75 +20,22 @@ namespace UnityEngine
 		public Vector3 velocity { get; set; }
 		// Radians a second about the world axes.
 		public Vector3 angularVelocity { get; set; }
-		public Vector3 centerOfMass { get; set; }
 		public float mass { get; set; } = 1f;
-		public float drag { get; set; }
 		public float angularDrag { get; set; } = 0.05f;
 		public float maxAngularVelocity { get; set; } = 7f;
 		public bool useGravity { get; set; } = true;
 		public bool isKinematic { get; set; }
-		public bool detectCollisions { get; set; } = true;
-		public RigidbodyConstraints constraints { get; set; }
-
-		// Accelerations gathered since the last step.
-		Vector3 Accel, AngularAccel;
 
 		public Rigidbody() { Physics.Register(this); }
 
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-		{
-			if (isKinematic) return;
-			switch (mode) {
-				case ForceMode.Force: Accel += force / Mass; break;
-				case ForceMode.Acceleration: Accel += force; break;
-				case ForceMode.Impulse: velocity += force / Mass; break;
-				default: velocity += force; break;
-			}
-		}
-		public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
-		public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.rotation * force, mode); }
-
-		// Unit inertia: a torque turns the body as a force of the same size would move it.
-		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
-		{
-			if (isKinematic) return;
-			switch (mode) {
-				case ForceMode.Force: AngularAccel += torque / Mass; break;
-				case ForceMode.Acceleration: AngularAccel += torque; break;
-				case ForceMode.Impulse: angularVelocity += torque / Mass; break;
-				default: angularVelocity += torque; break;
-			}
-		}
-		public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddTorque(new Vector3(x, y, z), mode); }
-		public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { AddTorque(transform.rotation * torque, mode); }
-
-		public void MovePosition(Vector3 position) { this.position = position; }
-		public void MoveRotation(Quaternion rotation) { this.rotation = rotation; }
-		public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-		public void WakeUp() { }
-		public bool IsSleeping() { return false; }
-
-		float Mass { get { return mass > 0f ? mass : 1f; } }
 
 		internal void Integrate(float dt)
 		{
-			Vector3 v = velocity + Accel * dt;
+			Vector3 v = velocity;
 			if (useGravity) v += Physics.gravity * dt;
-			v *= Math.Max(0f, 1f - drag * dt);
-			Vector3 w = (angularVelocity + AngularAccel * dt) * Math.Max(0f, 1f - angularDrag * dt);
+			Vector3 w = angularVelocity * Math.Max(0f, 1f - angularDrag * dt);
 			if (w.magnitude > maxAngularVelocity) w = w.normalized * maxAngularVelocity;
-			Accel = Vector3.zero;
-			AngularAccel = Vector3.zero;
-			RigidbodyConstraints c = constraints;
-			if ((c & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
-			if ((c & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
-			if ((c & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
-			if ((c & RigidbodyConstraints.FreezeRotationX) != 0) w.x = 0f;
-			if ((c & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0f;
-			if ((c & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0f;
 			velocity = v;
 			angularVelocity = w;
 			transform.position += v * dt;
@@ -126,7 +61,6 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
 		public PhysicMaterial material { get; set; }
-		public PhysicMaterial sharedMaterial { get { return material; } set { material = value; } }
 
 		public Collider() { Physics.Register(this); }
 
@@ -167,11 +101,8 @@ namespace UnityEngine
 
 	public struct ContactPoint
 	{
-		public Vector3 point { get; internal set; }
 		// Points from the other collider towards this one.
 		public Vector3 normal { get; internal set; }
-		public Collider thisCollider { get; internal set; }
-		public Collider otherCollider { get; internal set; }
 	}
 
 	// What a collision message carries: the other side of the contact.
@@ -179,36 +110,24 @@ namespace UnityEngine
 	{
 		public Vector3 relativeVelocity { get; internal set; }
 		public Collider collider { get; internal set; }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
-		public GameObject gameObject { get { Rigidbody Body = rigidbody; return Body != null ? Body.gameObject : collider.gameObject; } }
-		public Transform transform { get { return gameObject.transform; } }
 		public ContactPoint[] contacts { get; internal set; }
 	}
 
 	public struct RaycastHit
 	{
-		internal Collider HitCollider;
-		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
 		public float distance { get; set; }
-		public Collider collider { get { return HitCollider; } }
-		public Transform transform { get { return HitCollider != null ? HitCollider.transform : null; } }
-		public Rigidbody rigidbody { get { return HitCollider != null ? HitCollider.attachedRigidbody : null; } }
 	}
 
 	public static class Physics
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
 		// Solid boxes this close count as touching, so a body resting on a box stays in contact.
 		internal const float ContactOffset = 0.05f;
 		// Unity's surface friction when neither collider has a material.
 		const float DefaultFriction = 0.6f;
 
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-		// Whether queries with QueryTriggerInteraction.UseGlobal hit triggers (off here, unlike Unity's default).
-		public static bool queriesHitTriggers { get; set; }
 
 		// Every collider and body ever made; destroyed ones are dropped each step.
 		static readonly List<Collider> Colliders = new List<Collider>();
@@ -239,7 +158,6 @@ namespace UnityEngine
 		internal static void ResetState()
 		{
 			gravity = new Vector3(0f, -9.81f, 0f);
-			queriesHitTriggers = false;
 			Pairs.Clear();
 			Colliders.RemoveAll(c => c == null);
 			Bodies.RemoveAll(b => b == null);
@@ -264,7 +182,7 @@ namespace UnityEngine
 				if (Body == null || !Body.gameObject.activeInHierarchy) continue;
 				Vector3 Before = Body.transform.position;
 				if (!Body.isKinematic) Body.Integrate(dt);
-				if (Body.detectCollisions) Collide(Body, Before, dt, Live, Owner, Messages);
+				Collide(Body, Before, dt, Live, Owner, Messages);
 			}
 			foreach (Pair p in new List<Pair>(Pairs.Values)) {
 				if (p.Seen == Step) continue;
@@ -272,8 +190,8 @@ namespace UnityEngine
 				if (!p.A.Live || !p.B.Live) continue;
 				string Name = p.Trigger ? "OnTriggerExit" : "OnCollisionExit";
 				Messages.Add(() => {
-					Send(p.A, Name, p.Trigger ? (object)p.B : MakeCollision(p.A, p.B, Vector3.zero, Vector3.zero, Vector3.zero));
-					Send(p.B, Name, p.Trigger ? (object)p.A : MakeCollision(p.B, p.A, Vector3.zero, Vector3.zero, Vector3.zero));
+					Send(p.A, Name, p.Trigger ? (object)p.B : MakeCollision(p.B, Vector3.zero, Vector3.zero));
+					Send(p.B, Name, p.Trigger ? (object)p.A : MakeCollision(p.A, Vector3.zero, Vector3.zero));
 				});
 			}
 			foreach (Action m in Messages) m();
@@ -321,10 +239,9 @@ namespace UnityEngine
 					Vector3 Relative = Body.velocity - OtherVelocity;
 					if (p == null) {
 						p = Pairs[(c, o)] = new Pair { A = c, B = o };
-						Vector3 Point = Vector3.Max(Min, OMin) * 0.5f + Vector3.Min(Max, OMax) * 0.5f;
 						Messages.Add(() => {
-							Send(c, "OnCollisionEnter", MakeCollision(c, o, Relative, Point, Normal));
-							Send(o, "OnCollisionEnter", MakeCollision(o, c, -Relative, Point, -Normal));
+							Send(c, "OnCollisionEnter", MakeCollision(o, Relative, Normal));
+							Send(o, "OnCollisionEnter", MakeCollision(c, -Relative, -Normal));
 						});
 					}
 					p.Seen = Step;
@@ -353,9 +270,9 @@ namespace UnityEngine
 			return Math.Min(a.material.dynamicFriction, b.material.dynamicFriction);
 		}
 
-		static Collision MakeCollision(Collider Self, Collider Other, Vector3 Relative, Vector3 Point, Vector3 Normal)
+		static Collision MakeCollision(Collider Other, Vector3 Relative, Vector3 Normal)
 		{
-			var Contact = new ContactPoint { point = Point, normal = Normal, thisCollider = Self, otherCollider = Other };
+			var Contact = new ContactPoint { normal = Normal };
 			return new Collision { collider = Other, relativeVelocity = Relative, contacts = new[] { Contact } };
 		}
 
@@ -382,7 +299,7 @@ namespace UnityEngine
 		static bool Hits(Collider c, int LayerMask, QueryTriggerInteraction Query)
 		{
 			if (!c.Live || (LayerMask & (1 << c.gameObject.layer)) == 0) return false;
-			return !c.isTrigger || Query == QueryTriggerInteraction.Collide || Query == QueryTriggerInteraction.UseGlobal && queriesHitTriggers;
+			return !c.isTrigger || Query == QueryTriggerInteraction.Collide;
 		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers,
@@ -404,20 +321,19 @@ namespace UnityEngine
 				if (c == null || !Hits(c, layerMask, queryTriggerInteraction) || !c.GetBox(out Vector3 Min, out Vector3 Max)) continue;
 				float Near = 0f, Far = float.PositiveInfinity;
 				int Axis = -1;
-				float Sign = 0f;
 				bool Miss = false;
 				for (int i = 0; i < 3 && !Miss; i++) {
 					float o = Get(origin, i), d = Get(Dir, i), Lo = Get(Min, i), Hi = Get(Max, i);
 					if (Math.Abs(d) < 1e-9f) { Miss = o < Lo || o > Hi; continue; }
-					float t1 = (Lo - o) / d, t2 = (Hi - o) / d, s = -1f;
-					if (t1 > t2) { float t = t1; t1 = t2; t2 = t; s = 1f; }
-					if (t1 > Near) { Near = t1; Axis = i; Sign = s; }
+					float t1 = (Lo - o) / d, t2 = (Hi - o) / d;
+					if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
+					if (t1 > Near) { Near = t1; Axis = i; }
 					Far = Math.Min(Far, t2);
 					Miss = Near > Far;
 				}
 				if (Miss || Axis < 0 || Near > maxDistance || Found && Near >= hitInfo.distance) continue;
 				Found = true;
-				hitInfo = new RaycastHit { HitCollider = c, distance = Near, point = origin + Dir * Near, normal = Unit(Axis, Sign) };
+				hitInfo = new RaycastHit { distance = Near };
 			}
 			return Found;
 		}

@@ -45,7 +45,6 @@ namespace UnityEngine
 				}
 				return new Vector3(Wrap(ax * Mathf.Rad2Deg), Wrap(ay * Mathf.Rad2Deg), Wrap(az * Mathf.Rad2Deg));
 			}
-			set { this = Euler(value); }
 		}
 
 		static float Wrap(float degrees)
@@ -62,53 +61,11 @@ namespace UnityEngine
 
 		public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float d = Mathf.Min(Mathf.Abs(Dot(a, b)), 1f);
-			return d > 0.999999f ? 0f : Mathf.Acos(d) * 2f * Mathf.Rad2Deg;
-		}
-
 		internal Quaternion Normalized()
 		{
 			float n = Mathf.Sqrt(Dot(this, this));
 			return n > 1e-8f ? new Quaternion(x / n, y / n, z / n, w / n) : identity;
 		}
-
-		// The rotation that turns +Z to forward with +Y as near to upwards as it can.
-		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
-		{
-			Vector3 f = forward.normalized;
-			if (f == Vector3.zero) return identity;
-			Vector3 r = Vector3.Cross(upwards, f).normalized;
-			if (r == Vector3.zero) r = Vector3.Cross(Mathf.Abs(f.y) < 0.9f ? Vector3.up : Vector3.right, f).normalized;
-			Vector3 u = Vector3.Cross(f, r);
-			// Columns r, u, f form the rotation matrix.
-			float trace = r.x + u.y + f.z;
-			Quaternion q;
-			if (trace > 0f)
-			{
-				float s = Mathf.Sqrt(trace + 1f) * 2f;
-				q = new Quaternion((u.z - f.y) / s, (f.x - r.z) / s, (r.y - u.x) / s, 0.25f * s);
-			}
-			else if (r.x > u.y && r.x > f.z)
-			{
-				float s = Mathf.Sqrt(1f + r.x - u.y - f.z) * 2f;
-				q = new Quaternion(0.25f * s, (u.x + r.y) / s, (f.x + r.z) / s, (u.z - f.y) / s);
-			}
-			else if (u.y > f.z)
-			{
-				float s = Mathf.Sqrt(1f + u.y - r.x - f.z) * 2f;
-				q = new Quaternion((u.x + r.y) / s, 0.25f * s, (f.y + u.z) / s, (f.x - r.z) / s);
-			}
-			else
-			{
-				float s = Mathf.Sqrt(1f + f.z - r.x - u.y) * 2f;
-				q = new Quaternion((f.x + r.z) / s, (f.y + u.z) / s, 0.25f * s, (r.y - u.x) / s);
-			}
-			return q.Normalized();
-		}
-
-		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 
 		public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
 		{

@@ -1,9 +1,8 @@
-// Stand-in for the Unity engine: cameras, materials, renderers, lights, particles and sound, kept as
+// Stand-in for the Unity engine: cameras, materials, renderers, particles and sound, kept as
 // plain state (nothing is drawn or heard).
 namespace UnityEngine
 {
 	public class Texture : Object { }
-	public class Texture2D : Texture { }
 	public class Cubemap : Texture { }
 
 	public class Material : Object
@@ -11,38 +10,15 @@ namespace UnityEngine
 		public Color color = Color.white;
 
 		public Material() { }
-		public Material(Material source) { name = source.name; color = source.color; }
 	}
 
 	public class Camera : Behaviour
 	{
 		public int cullingMask = -1;
 		public float farClipPlane = 1000f;
-		public float nearClipPlane = 0.3f;
-		public float fieldOfView = 60f;
-
-		// The first enabled camera of an active object tagged "MainCamera".
-		public static Camera main
-		{
-			get
-			{
-				foreach (GameObject go in EngineHost.AllObjects())
-				{
-					Camera c = go.CompareTag("MainCamera") && go.activeInHierarchy ? go.GetComponent<Camera>() : null;
-					if (c != null && c.enabled) return c;
-				}
-				return null;
-			}
-		}
 
 		// Reports success; nothing is rendered.
 		public bool RenderToCubemap(Cubemap cubemap) { return cubemap != null; }
-	}
-
-	public class Light : Behaviour
-	{
-		public Color color = Color.white;
-		public float intensity = 1f;
 	}
 
 	public class Renderer : Component
@@ -57,11 +33,8 @@ namespace UnityEngine
 				if (sharedMaterial == null) sharedMaterial = new Material();
 				return sharedMaterial;
 			}
-			set { sharedMaterial = value; }
 		}
 	}
-
-	public class MeshRenderer : Renderer { }
 
 	public class ParticleSystem : Component
 	{
@@ -87,7 +60,6 @@ namespace UnityEngine
 		// Seconds; 0 plays until stopped.
 		public float length;
 
-		public AudioClip() { }
 		public AudioClip(string name, float length) { this.name = name; this.length = length; }
 	}
 
@@ -145,7 +117,5 @@ namespace UnityEngine
 			paused = false;
 			startedAt += Time.unscaledTimeD - pausedAt;
 		}
-
-		public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) { }
 	}
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
 
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	public class ResourceRequest : AsyncOperation
@@ -26,21 +25,11 @@ namespace UnityEngine
 			EngineHost.loads.Add(request);
 			return request;
 		}
-
-		public static Object Load(string path)
-		{
-			return EngineHost.resources.TryGetValue(path, out Object asset) ? asset : null;
-		}
 	}
 }
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		public string name { get; internal set; }
-	}
-
 	public static class SceneManager
 	{
 		// Builds the host's registered scene over the next two frames.
@@ -50,7 +39,5 @@ namespace UnityEngine.SceneManagement
 			EngineHost.loads.Add(operation);
 			return operation;
 		}
-
-		public static Scene GetActiveScene() { return new Scene { name = EngineHost.activeScene }; }
 	}
 }

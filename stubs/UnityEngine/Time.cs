@@ -12,10 +12,6 @@ namespace UnityEngine
 		public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : deltaTimeField; } }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float time { get { return inFixedStep ? (float)fixedTimeD : (float)timeD; } }
-		public static float unscaledTime { get { return (float)unscaledTimeD; } }
-		public static float fixedTime { get { return (float)fixedTimeD; } }
-		// The device stand-in runs exactly at the host's frame rate, so real time is unscaled time.
-		public static float realtimeSinceStartup { get { return (float)unscaledTimeD; } }
 		public static int frameCount { get; internal set; }
 		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;

@@ -1,13 +1,10 @@
 // Stand-in for the Unity engine: Transform, position, rotation and scale in a parent/child hierarchy.
 // World = parent's world * local (translation, rotation, scale).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
-	public sealed class Transform : Component, IEnumerable
+	public sealed class Transform : Component
 	{
 		internal Vector3 localPositionField;
 		internal Quaternion localRotationField = Quaternion.identity;
@@ -34,15 +31,14 @@ namespace UnityEngine
 			set { localRotation = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
 		public Vector3 lossyScale
 		{
 			get { return parentField == null ? localScaleField : Vector3.Scale(parentField.lossyScale, localScaleField); }
 		}
 
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint(Vector3 point)
@@ -56,9 +52,6 @@ namespace UnityEngine
 			Vector3 p = parentField == null ? point : parentField.InverseTransformPoint(point);
 			return Divide(Quaternion.Inverse(localRotationField) * (p - localPositionField), localScaleField);
 		}
-
-		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
 		static Vector3 Divide(Vector3 a, Vector3 b)
 		{
@@ -113,74 +106,12 @@ namespace UnityEngine
 
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public bool IsChildOf(Transform other)
 		{
 			for (Transform t = this; t != null; t = t.parentField)
 				if (t == other) return true;
 			return false;
-		}
-
-		// Finds a child by name, or by a path of names such as "Panel/Label".
-		public Transform Find(string path)
-		{
-			Transform current = this;
-			foreach (string part in path.Split('/'))
-			{
-				Transform next = null;
-				foreach (Transform child in current.children)
-				{
-					if (child.name == part)
-					{
-						next = child;
-						break;
-					}
-				}
-				if (next == null) return null;
-				current = next;
-			}
-			return current;
-		}
-
-		List<Transform> Siblings { get { return parentField != null ? parentField.children : EngineHost.roots; } }
-
-		public int GetSiblingIndex() { return Siblings.IndexOf(this); }
-
-		public void SetSiblingIndex(int index)
-		{
-			List<Transform> siblings = Siblings;
-			siblings.Remove(this);
-			siblings.Insert(Mathf.Clamp(index, 0, siblings.Count), this);
-		}
-
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-		{
-			Quaternion q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self) localRotation = localRotationField * q;
-			else rotation = q * rotation;
-		}
-
-		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self)
-		{
-			Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-		{
-			position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-		}
-
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-		{
-			Vector3 direction = worldPosition - position;
-			if (direction != Vector3.zero) rotation = Quaternion.LookRotation(direction, worldUp);
 		}
 	}
 }

@@ -64,34 +64,9 @@ public class BetterList<T> {
 	public T[] buffer = new T[8];
 	public int size = 0;
 
-	public T this[int i] {
-		get { return buffer[i]; }
-		set { buffer[i] = value; }
-	}
-
 	public void Add(T Item) {
 		if(size == buffer.Length) System.Array.Resize(ref buffer, buffer.Length * 2);
 		buffer[size++] = Item;
-	}
-
-	public bool Remove(T Item) {
-		int Index = System.Array.IndexOf(buffer, Item, 0, size);
-		if(Index < 0) return false;
-		size--;
-		System.Array.Copy(buffer, Index + 1, buffer, Index, size - Index);
-		buffer[size] = default(T);
-		return true;
-	}
-
-	public void Clear() {
-		System.Array.Clear(buffer, 0, size);
-		size = 0;
-	}
-
-	public T[] ToArray() {
-		T[] Result = new T[size];
-		System.Array.Copy(buffer, Result, size);
-		return Result;
 	}
 
 	public IEnumerator<T> GetEnumerator() {

@@ -58,17 +58,11 @@ public class UICenterOnChild : MonoBehaviour {
 	/// </summary>
 	public UIProgressBar scrollBar;
 
-	/// <summary>
-	/// The transform that scrolls; null means the parent of this object (or this object at the top).
-	/// </summary>
-	public Transform scrollView;
-
-	public GameObject centeredObject { get; private set; }
-
 	bool HasHome;
 	Vector3 Home;
 
-	Transform View { get { return scrollView != null ? scrollView : (transform.parent != null ? transform.parent : transform); } }
+	// The transform that scrolls: the parent of this object (or this object at the top).
+	Transform View { get { return transform.parent != null ? transform.parent : transform; } }
 
 	/// <summary>
 	/// Centres on the active item nearest the centre.
@@ -98,7 +92,6 @@ public class UICenterOnChild : MonoBehaviour {
 		Vector3 Scale = ViewTransform.localScale;
 		ViewTransform.localPosition = new Vector3(Centre.x - Inside.x * Scale.x, Centre.y - Inside.y * Scale.y, Centre.z);
 
-		centeredObject = Target.gameObject;
 		if(scrollBar != null) scrollBar.value = PlaceAmongSiblings(Target);
 		if(onFinished != null) onFinished();
 	}
@@ -161,8 +154,6 @@ public class UISpriteAnimation : MonoBehaviour {
 	int Frame;
 	float Elapsed;
 	bool Playing = true;
-
-	public bool isPlaying { get { return Playing; } }
 
 	public void Play() {
 		Playing = true;

@@ -15,7 +15,6 @@ public abstract class UITweener : MonoBehaviour {
 
 	public float duration = 1f;
 	public float delay = 0f;
-	public bool ignoreTimeScale = true;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	float Factor;
@@ -25,7 +24,7 @@ public abstract class UITweener : MonoBehaviour {
 
 	// Protected so that the engine finds it on the subclasses.
 	protected void Update() {
-		float Delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+		float Delta = Time.unscaledDeltaTime;
 		if(!Started) {
 			Started = true;
 			DelayLeft = delay;
@@ -70,14 +69,8 @@ public abstract class UITweener : MonoBehaviour {
 
 	public void SetOnFinished(EventDelegate.Callback Del) { EventDelegate.Set(onFinished, Del); }
 	public void SetOnFinished(EventDelegate Del) { EventDelegate.Set(onFinished, Del); }
-	public void AddOnFinished(EventDelegate.Callback Del) { EventDelegate.Add(onFinished, Del); }
 	public void AddOnFinished(EventDelegate Del) { EventDelegate.Add(onFinished, Del); }
 	public void RemoveOnFinished(EventDelegate Del) { EventDelegate.Remove(onFinished, Del); }
-
-	/// <summary>
-	/// Makes the current value the start of the tween.
-	/// </summary>
-	public abstract void SetStartToCurrentValue();
 
 	/// <summary>
 	/// Sets the value for a factor of 0 (from) to 1 (to).
@@ -107,8 +100,6 @@ public class TweenAlpha : UITweener {
 		}
 	}
 
-	public override void SetStartToCurrentValue() { from = value; }
-
 	protected override void Sample(float Factor) { value = from + (to - from) * Factor; }
 }
 
@@ -123,8 +114,6 @@ public class TweenScale : UITweener {
 		get { return transform.localScale; }
 		set { transform.localScale = value; }
 	}
-
-	public override void SetStartToCurrentValue() { from = value; }
 
 	protected override void Sample(float Factor) { value = from + (to - from) * Factor; }
 }
@@ -141,7 +130,7 @@ public class TweenPosition : UITweener {
 		set { transform.localPosition = value; }
 	}
 
-	public override void SetStartToCurrentValue() { from = value; }
+	public void SetStartToCurrentValue() { from = value; }
 
 	protected override void Sample(float Factor) { value = from + (to - from) * Factor; }
 }

@@ -199,7 +199,7 @@ public class UILabel : UIWidget {
 /// A widget that shows one sprite of an atlas, by name.
 /// </summary>
 public class UISprite : UIWidget {
-	public enum Flip { Nothing, Horizontally, Vertically, Both }
+	public enum Flip { Nothing, Horizontally }
 
 	public string spriteName = string.Empty;
 	public Flip flip = Flip.Nothing;
