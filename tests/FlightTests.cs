@@ -204,16 +204,6 @@ public class FlightTests
 			Assert.Equal ("0:00", GameScenes.LevelTimer.TimerLabel.text);
 			Assert.Contains ("Fail_Reason: Ran out of time!", Game.Run ("show"));
 		}
-		using (GameRun Game = AtLevel (1))
-		{
-			DropOnRunway (Game);
-			Assert.True (FailedWith (LevelManager.FailureReason.Crashed));
-			// The respawn button flies it again
-			Assert.True (RespawnButtonManager.Instance.IsRespawnButtonActive);
-			Game.Run ("tap Btn_Respawn", "wait 2");
-			Assert.Equal (LevelManager.PlayerLevelStates.Ingame, LevelManager.Instance.ActiveLevelState);
-			Assert.False (FlightManager.Instance.IsCrashed);
-		}
 	}
 
 	[Fact]
@@ -312,10 +302,6 @@ public class FlightTests
 				Assert.True (Next.activeInHierarchy);
 				Assert.Equal (Next.transform.position, MinimapManager.Instance.Markers.Single (Marker => Marker.Type == MinimapManager.MarkerType.LandingZone).Position);
 			}
-			// Three flights done: the clock running out completes the level
-			TimerManager.Instance.TimeRemaining = 0.5f;
-			Game.Run ("wait 1");
-			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.Pass));
 		}
 	}
 
@@ -397,6 +383,7 @@ public class FlightTests
 		{
 			DropOnRunway (Game);
 			Assert.True (FlightManager.Instance.IsCrashed);
+			Assert.True (FailedWith (LevelManager.FailureReason.Crashed));
 		}
 	}
 

@@ -25,8 +25,7 @@ public class MenuTests
 			Assert.Equal (0, LevelSelectScreenManager.Instance.GetCurrentPage ());
 			Assert.False (Game.Find ("Btn_PrevPage"));
 			// With its stars earned the free flight shows its flight time, 119.7 s as two minutes
-			SaveDataManager.Instance.LevelInfo[1].StarsUnlocked = 3;
-			SaveDataManager.Instance.LevelInfo[2].StarsUnlocked = 1;
+			SaveDataManager.Instance.LevelInfo[1].StarsUnlocked = SaveDataManager.Instance.LevelInfo[2].StarsUnlocked = 2;
 			SaveDataManager.Instance.LevelInfo[4].TotalTimePlayed = 119.7f;
 			GameManager.Instance.CalculateLoadedStars ();
 			LevelManager.Instance.UpdateLevelList ();

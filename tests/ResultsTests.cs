@@ -125,12 +125,10 @@ public class ResultsTests
 			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.LevelSelect));
 			Assert.Equal (LevelManager.PlayerLevelStates.Menu, LevelManager.Instance.ActiveLevelState);
 			Assert.False (GameScenes.MainMap.activeSelf);
-		}
-		// The training fail screen follows the plane in use, not the trainer
-		using (GameRun Game = GameRun.Started ())
-		{
+
+			// The training fail screen follows the plane in use, not the trainer
 			SaveDataManager.Instance.PlaneInfo[0].HasCompletedTraining = SaveDataManager.Instance.PlaneInfo[9].IsOwned = true;
-			Game.Run ("tap Popup_Message", "tap Btn_Play", "wait 1", "tap Level_1", "tap PlaneIcon_9", "tap Btn_Fly", "wait 3");
+			Game.Run ("tap Level_1", "tap PlaneIcon_9", "tap Btn_Fly", "wait 3");
 			LevelManager.Instance.LevelFailed (LevelManager.FailureReason.Crashed, true);
 			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.TrainingFail));
 			Assert.Contains ("event|Training Failed|Plane 9||0", GoogleAnalytics.Instance.Hits);

@@ -58,41 +58,38 @@ public class SaveAndPopupTests
 	[Fact]
 	public void NotificationsGiveCoinsAndDiscountsAndIgnoreBadPayloads ()
 	{
+		string DataPath;
 		using (GameRun Game = GameRun.Started ())
 		{
+			DataPath = Game.DataPath;
 			Game.Run ("tap Popup_Message", "notify reward 500");
 			Assert.Equal (500, SaveDataManager.Instance.CoinInfo);
 			Assert.True (RewardNotifyManager.Instance.RewardContainer.activeSelf);
 			Assert.Contains ("500", File.ReadAllText (SaveDataManager.Instance.GetFilePath (SaveDataManager.SaveDataTypes.SavedData_Coins)));
 			Assert.Contains ("TopBar_Coins: 500", Game.Run ("show"));
 
-			Game.Run ("tap Popup_Reward", "notify discount 30:2:48");
-			PlaneSaveData Plane2 = SaveDataManager.Instance.PlaneInfo[2];
-			Assert.Equal (30, Plane2.DiscountPercentage);
-			Assert.True (Plane2.DiscountEndTimestamp > System.DateTimeOffset.UtcNow.AddHours (47).ToUnixTimeSeconds ());
-			Assert.Contains ("-30%", Game.Run ("show"));
-
-			// A plane out of range or a payload with fewer than three parts changes nothing
-			Game.Run ("tap Popup_Reward", "notify discount 50:99:48", "notify discount 50:3");
-			Assert.All (SaveDataManager.Instance.PlaneInfo.Where ((Info, Index) => Index != 2), Info => Assert.Equal (0, Info.DiscountPercentage));
-			Assert.False (RewardNotifyManager.Instance.RewardContainer.activeSelf);
-		}
-		// A session-only discount lasts through the plane list's refreshes and ends at the next start;
-		// a timed one pushed after it lasts
-		string DataPath;
-		using (GameRun Game = GameRun.Started ())
-		{
-			DataPath = Game.DataPath;
-			Game.Run ("tap Popup_Message", "notify discount 30:2:0", "tap Popup_Reward", "tap Btn_Play", "wait 1", "tap Level_1", "tap PlaneIcon_2");
+			// A session-only discount lasts through the plane list's refreshes
+			Game.Run ("tap Popup_Reward", "notify discount 30:2:0", "tap Popup_Reward", "tap Btn_Play", "wait 1", "tap Level_1", "tap PlaneIcon_2");
 			Assert.Contains ("PlaneInfo_Price: [459F49]$[-]:space:6,300", Game.Run ("show"));
 			Game.Run ("quit");
 		}
+		// It ends at the next start; a timed one pushed after it lasts
 		using (GameRun Game = GameRun.Started (DataPath))
 		{
 			Game.Run ("tap Btn_Play", "wait 1", "tap Level_1", "tap PlaneIcon_2");
 			Assert.Contains ("PlaneInfo_Price: [459F49]$[-]:space:9,000", Game.Run ("show"));
-			Game.Run ("notify discount 30:2:48", "tap Popup_Reward", "tap PlaneIcon_1", "tap PlaneIcon_2");
+			Game.Run ("notify discount 30:2:48");
+			PlaneSaveData Plane2 = SaveDataManager.Instance.PlaneInfo[2];
+			Assert.Equal (30, Plane2.DiscountPercentage);
+			Assert.True (Plane2.DiscountEndTimestamp > System.DateTimeOffset.UtcNow.AddHours (47).ToUnixTimeSeconds ());
+			Assert.Contains ("-30%", Game.Run ("show"));
+			Game.Run ("tap Popup_Reward", "tap PlaneIcon_1", "tap PlaneIcon_2");
 			Assert.Contains ("PlaneInfo_Price: [459F49]$[-]:space:6,300", Game.Run ("show"));
+
+			// A plane out of range or a payload with fewer than three parts changes nothing
+			Game.Run ("notify discount 50:99:48", "notify discount 50:3");
+			Assert.All (SaveDataManager.Instance.PlaneInfo.Where ((Info, Index) => Index != 2), Info => Assert.Equal (0, Info.DiscountPercentage));
+			Assert.False (RewardNotifyManager.Instance.RewardContainer.activeSelf);
 		}
 	}
 
