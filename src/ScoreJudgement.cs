@@ -133,11 +133,12 @@ public class ScoreJudgement : MonoBehaviour
 		return 1f;
 	}
 
-	// The time used against the level's time; a level without a time limit is never late
+	// The time used against the level's time; a level without a time limit is never late,
+	// nor is a pass that comes from the time running out (the passenger runs of levels 11 and 39)
 	private float JudgeTime()
 	{
 		LevelDataHandler Level = FlightManager.Instance.LoadedLevelPrefab;
-		if (Level == null || !Level.IsLevelTimed || Level.TotalLevelTime <= 0f)
+		if (Level == null || !Level.IsLevelTimed || Level.TotalLevelTime <= 0f || TimerManager.Instance.TimeRemaining <= 0f)
 		{
 			PassengerFeedback.Add("No rush on this flight, a relaxing trip.");
 			return 1f;

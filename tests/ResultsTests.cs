@@ -251,8 +251,9 @@ public class ResultsTests
 			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.Fail));
 			Assert.Contains ("Fail_Reason: Not enough passengers transported! Out of time!", Game.Run ("show"));
 
-			// Three flights: complete, with 1500 a flight on top
+			// Three flights: complete, with 1500 a flight on top; flown past the level's time, as the added stage time makes it
 			Game.Run ("tap Btn_Fail_Retry", "wait 3");
+			FlightManager.Instance.LoadedLevelPrefab.TotalLevelTime = 1f;
 			LevelManager.Instance.ActiveLevelStage = 3;
 			TimerManager.Instance.TimeRemaining = 0.5f;
 			Game.Run ("wait 1");
