@@ -21,10 +21,11 @@ public class ActionStateItems
 	public List<ActionStateChecks> items = new List<ActionStateChecks>();
 	public void UpdateItems(List<bool> inItems)
 	{
-		// A count mismatch is only logged; a shorter inItems list then throws in the loop below.
+		// A count mismatch is logged and nothing is updated
 		if(items.Count != inItems.Count)
 		{
 			Debug.Log("Invalid inItem count!");
+			return;
 		}
 
 		for(int i=0;i<items.Count;i++)

@@ -54,7 +54,7 @@ public class DisplayGoogleBannerSelfPos : MonoBehaviour {
 		//  Large 10'' tablets, and any 7'' and above with a very high resolution aspect
 
 		//Any smaller than 400x, we want to use 320x50
-		WantedAdHeight = ScrHeight < 400.0f / DP ? 32 : ScrHeight <= 720.0f / DP ? 50 : 90;
+		WantedAdHeight = ScrHeight < 400.0f ? 32 : ScrHeight <= 720.0f ? 50 : 90;
 
 		//Convert the physical wanted ad height to the local size of the UI
 		WantedAdHeight = Mathf.RoundToInt(WantedAdHeight / (Screen.height / (float)SelfWidget.root.activeHeight) * SelfWidget.root.pixelSizeAdjustment);

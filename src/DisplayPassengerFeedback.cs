@@ -19,9 +19,7 @@ public class DisplayPassengerFeedback : MonoBehaviour {
 		SelfUILabel.text = string.Empty;
 
 		//Look through all the feedback messages that were said by the passengers during the flight
-		if(ScoreJudgement.Instance != null && ScoreJudgement.Instance.PassengerFeedback != null) {
-			// An empty list leaves the label with only the closing "[/c]" tag, not the fallback
-			// text.
+		if(ScoreJudgement.Instance != null && ScoreJudgement.Instance.PassengerFeedback != null && ScoreJudgement.Instance.PassengerFeedback.Count > 0) {
 			List<string> FeedbackList = ScoreJudgement.Instance.PassengerFeedback;
 
 			//Check through all passenger messages

@@ -331,11 +331,11 @@ public class LevelManager : MonoBehaviour {
 	} // End of IsLevelCompleted()
 	
 	public bool IsPageLocked(int PageID) {
-		// Page 0 is always open. Page count - 1 and any page beyond it are always locked, whatever
-		// the save data holds.
+		// Page 0 is always open. Any page beyond the last one is always locked, whatever the save
+		// data holds.
 		if(PageID <= 0) {
 			return false;
-		} else if(PageID >= GetTotalPages() - 1) {
+		} else if(PageID >= GetTotalPages()) {
 			return true;
 		}
 		// A page opens when the boss level of the previous page is completed. For PageID 2 with 4

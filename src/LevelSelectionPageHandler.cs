@@ -63,7 +63,7 @@ public class LevelSelectionPageHandler : MonoBehaviour
 			
 			Lockscreen.SetActive(true);
 			
-			if(PageID >= LevelManager.Instance.GetTotalPages() - 1)
+			if(PageID >= LevelManager.Instance.GetTotalPages())
 			{
 				LockscreenLabel.text = "[c][FFFF11]20[-][/c] new exciting levels coming soon!";
 				LockscreenSprite.spriteName = "AirplaneFront";

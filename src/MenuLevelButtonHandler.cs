@@ -42,7 +42,7 @@ public class MenuLevelButtonHandler : MonoBehaviour {
 		int PageID = Mathf.FloorToInt((LevelID - 1) / Levels.LevelsPerPage);
 
 		if(Levels.IsPageLocked(PageID)) {
-			if(PageID >= Levels.GetTotalPages() - 1) {
+			if(PageID >= Levels.GetTotalPages()) {
 				return "New exciting levels are coming soon!";
 			}
 			// A page opens with the boss level of the page before it

@@ -263,8 +263,8 @@ public class PlaneManager : MonoBehaviour {
 				PlaneSelectCenterOnChild.Recenter();
 				
 				PlaneSelectCenterOnChild.CenterOn(GeneratedPlaneIcons[PlaneID].transform);
-				// Adds a handler on every automatic selection without removing the old ones, so
-				// FinishedInitialCentering may run several times.
+				// The handler is added once, however many automatic selections there are.
+				PlaneSelectCenterOnChild.onFinished -= FinishedInitialCentering;
 				PlaneSelectCenterOnChild.onFinished += FinishedInitialCentering;
 				
 				StartCoroutine(CenterOnNextFrame(GeneratedPlaneIcons[PlaneID].transform));

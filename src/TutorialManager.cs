@@ -637,6 +637,11 @@ public class TutorialManager : MonoBehaviour
                                 ShowMessage("[FF8800]Restore time speed![-]", "Landing while flying with double time progression is pretty tough, consider setting time back to normal speed!", 1, 4f, TutorialTypes.Light_TimeProgression, FocusType.LightCircle, TutorialTypes.None, false, 0f, string.Empty, true);
                             }
                         }
+                        else if (!IsTutorialActive)
+                        {
+                            // Time already runs at normal speed, so there is nothing to restore
+                            TutorialStage++;
+                        }
                         else if (HideMessage(1))
                         {
                         }
@@ -1019,11 +1024,11 @@ public class TutorialManager : MonoBehaviour
                         }
                         break;
                     case 3: 
-                        // There is no IsTutorialActive check here, but the stage is incremented
-                        // when this message hides. The unconditioned message has no auto-hide, and
-                        // the stage stays at 3 until something hides box 1.
+                        // There is no IsTutorialActive check here, so the stage moves on as the
+                        // message shows. The message has no auto-hide and stays up.
                         if(TimeSinceLastTutorialMessage >= .5f)
                         {
+                            TutorialStage++;
                             LevelManager.Instance.CurLevelDataHandler.GoalPositions[0].parent.gameObject.SetActive(true);
                             FlightManager.Instance.CurrentTargetDestination = LevelManager.Instance.CurLevelDataHandler.GoalPositions[0].position;
                             MinimapManager.Instance.ClearMarkers(MinimapManager.MarkerType.Waypoint);
@@ -1589,9 +1594,10 @@ public class TutorialManager : MonoBehaviour
             MessageBox.FocusTween.SetOnFinished(EndTweenDelegate);
         }
 
+        // The hand's move loop ends here, so a hand caught mid-move stops once it gets there.
         if(MessageBox.PosTween != null && MessageBox.PosTween.onFinished.Count > 0)
         {
-            MessageBox.PosTween.RemoveOnFinished(EndMessageDelegate);
+            MessageBox.PosTween.onFinished.Clear();
         }
 
         // Clearing IsTutorialActive and asking for a timescale of 1 lets the next stage show.

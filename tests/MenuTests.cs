@@ -37,10 +37,11 @@ public class MenuTests
 			Assert.Equal ("region 3 >", LevelSelectScreenManager.Instance.NextPageButtonLabel.text);
 			Assert.Equal (1, SaveDataManager.Instance.PlayerSettings.LevelSelectPageID);
 
-			// The last page can be reached, and has no next page
+			// The last page can be reached, has no next page and opens like the others
 			for (int i = 0; i < 9; i++) Game.Run ("tap Btn_NextPage", "wait 1");
 			Assert.Equal (9, LevelSelectScreenManager.Instance.GetCurrentPage ());
 			Assert.False (Game.Find ("Btn_NextPage"));
+			Assert.Contains ("Page_Lock_Text: complete [FFFF11]mission 35[-] region 9 mission to unlock!", Game.Run ("show"));
 			Game.Run ("tap Btn_PrevPage", "wait 1", "tap Btn_Home", "quit");
 		}
 		using (GameRun Game = AtLevelSelect (DataPath))
@@ -63,8 +64,11 @@ public class MenuTests
 			Game.Run ("tap Level_2");
 			Assert.Contains ("Popup_Heading: Level locked!", Game.Run ("show"));
 			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.LevelSelect));
+			// The last page, with the final mission, opens with the boss level of the page before it
 			Game.Run ("tap Popup_Message", "tap Level_40");
-			Assert.Contains ("New exciting levels are coming soon!", Game.Run ("show"));
+			Assert.Contains ("Complete the [FFFF11]mission 35[-] mission to unlock the region 10!", Game.Run ("show"));
+			SaveDataManager.Instance.LevelInfo[35].HasCompleted = true;
+			Assert.False (LevelManager.Instance.IsLevelLocked (39));
 
 			Game.Run ("tap Popup_Message", "tap Level_1");
 			Assert.True (GameRun.IsOpen (MenuScreenManager.ScreenNames.PlaneSelect));

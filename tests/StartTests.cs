@@ -35,10 +35,10 @@ public class StartTests
 	{
 		using (GameRun Game = GameRun.Started ())
 		{
-			// A 50 high banner at 720 pixels, in density pixels at 320 dpi
+			// 720 pixels at 320 dpi are 360 density pixels, below 400: a 32 high banner, in density pixels
 			AdMob_Manager Ads = AdMob_Manager.Instance;
 			Assert.True (Ads.BannerWantedVisible);
-			Assert.Equal (25, Game.Find ("Intro_Banner").GetComponent<UIWidget> ().height);
+			Assert.Equal (16, Game.Find ("Intro_Banner").GetComponent<UIWidget> ().height);
 			Game.Run ("tap Popup_Message", "tap Btn_Feedback");
 			Assert.True (Ads.BannerHiddenByOverlay);
 			Game.Run ("tap Btn_Feedback_Close", "tap Btn_Play");

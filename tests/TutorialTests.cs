@@ -184,6 +184,30 @@ public class TutorialTests
 	}
 
 	[Fact]
+	public void StagesWithNothingToWaitForMoveOnOnce ()
+	{
+		// Level 1 at normal time speed: nothing to restore before landing
+		using (GameRun Game = GameRun.Flying ())
+		{
+			Game.Run ("tap Btn_TutorialContinue", "wait 1", "tap Btn_Engine", "wait 3", "drag Lever_Throttle 0 120", "wait 9", "drag Lever_Throttle 0 -200", "wait 3",
+				"tap Btn_DrivingGear", "wait 3", "drag Lever_Throttle 0 200", "wait 6", "drag Lever_Throttle 0 -200", "wait 3", "tap Btn_DrivingGear", "wait 3",
+				"drag Lever_Throttle 0 200", "wait 3", "press Joystick", "drag Joystick 0 -40");
+			List<string> Seen = new List<string> ();
+			Watch (Game, Seen, 25f, "wait 6", "release Joystick");
+			Assert.Equal (new[] { "Follow your GPS!", "Target altitude!", "Prepare for landing!", "Reduce throttle!" }, Seen);
+		}
+		// Level 15 with the plane stopped by the boat: the rescue runs once
+		using (GameRun Game = GameRun.Flying (15, 2, Save => { Save.LevelInfo[11].HasCompleted = true; }))
+		{
+			Game.Run ("tap Btn_TutorialContinue", "wait 1");
+			FlightManager.Instance.CurrentTargetDestination = FlightManager.Instance.FlightHandlerList[2].SelfRigidbody.transform.position;
+			Game.Run ("wait 8");
+			Assert.Equal (new[] { "Passenger rescued!" }, Shown (Game));
+			Assert.Equal (2, LevelManager.Instance.ActiveLevelStage);
+		}
+	}
+
+	[Fact]
 	public void AutoHideCountsRealTimeSoMessagesCloseEvenWhilePaused ()
 	{
 		using (GameRun Game = GameRun.Flying (3, 9))
