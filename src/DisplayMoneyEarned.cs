@@ -21,16 +21,16 @@ public class DisplayMoneyEarned : MonoBehaviour {
 	public void SetMoneyEarned(int MoneyEarned, int BonusMoney) {
 		// Stays empty for any difficulty not listed, leaving the bonus line reading " difficulty
 		// bonus".
-		string DifficulyText = string.Empty;
+		string DifficultyText = string.Empty;
 		switch (SaveDataManager.Instance.PlayerSettings.DifficultyLevel) {
 			case GameManager.DifficultyLevels.Hard:
-				DifficulyText = "Hard";
+				DifficultyText = "Hard";
 				break;
 			case GameManager.DifficultyLevels.Normal:
-				DifficulyText = "Normal";
+				DifficultyText = "Normal";
 				break;
 			case GameManager.DifficultyLevels.Easy:
-				DifficulyText = "Easy";
+				DifficultyText = "Easy";
 				break;
 		}
 
@@ -45,7 +45,7 @@ public class DisplayMoneyEarned : MonoBehaviour {
 		SelfUILabel.text = "+:space:[459F49]$[-]:space:"+MoneyEarned.ToString("N0");
 		if(BonusMoney > 0) {
 			SelfUILabel.text += "\n+:space:[459F49]$[-]:space:"+BonusMoney.ToString("N0") +
-				" [FFCA28]"+DifficulyText+" difficulty bonus[-]";
+				" [FFCA28]"+DifficultyText+" difficulty bonus[-]";
 		}
 	}
 }

@@ -33,9 +33,9 @@ public class FireManager : MonoBehaviour {
 		FiresPutOut.Clear();
 		
 		//Reset all fires
-		foreach (GameObject Fires in FireList) {
+		foreach (GameObject Fire in FireList) {
 			//Work on fire
-			Fires.SetActive(true);
+			Fire.SetActive(true);
 		}
 	}
 
@@ -62,29 +62,29 @@ public class FireManager : MonoBehaviour {
 			LevelManager.Instance.MinimapProFlaresBatch.ForceRefresh(true); //Force lights to update
 		}else{
 			// ClosestID stays -1 only if no fire remains, which the outer check excludes.
-			float ClosestValue = -1.0f;
+			float ClosestDistance = -1.0f;
 			int ClosestID = -1;
 			Vector3 CurrentLocation = FlightManager.Instance.FlightHandlerList[PlaneManager.Instance.CurrentPlane].SelfRigidbody.transform.position;
 			//Calculate the closest drop zone
 			for(int i = 0; i < FireList.Count; i++){
 				// True here means the fire is still burning and a candidate.
-				bool PutOut = true; //Check if this one was destroyed
+				bool IsStillBurning = true; //Check if this one was destroyed
 				//Search through all the put out destinations
 				for(int k = 0; k < FiresPutOut.Count; k++){
 					//If this destinaion matches, do not check with it
 					if(FiresPutOut[k] == i){
-						PutOut = false;
+						IsStillBurning = false;
 						break;
 					}
 				}
 				
 				//Only check with non dropped zones
-				if(PutOut){
+				if(IsStillBurning){
 					//Calculate
-					float TempValue = Vector3.Distance(CurrentLocation, FireList[i].transform.position);
+					float Distance = Vector3.Distance(CurrentLocation, FireList[i].transform.position);
 					// The first candidate is always taken, since ClosestID starts below zero.
-					if(TempValue < ClosestValue || ClosestID < 0) {
-						ClosestValue = TempValue;
+					if(Distance < ClosestDistance || ClosestID < 0) {
+						ClosestDistance = Distance;
 						ClosestID = i;
 					}
 				}

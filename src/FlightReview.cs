@@ -32,10 +32,10 @@ public class FlightReview : MonoBehaviour
 		{
 			// The stored value is the best rating so far for this level; -1 when none is saved, so
 			// any first rating of 0 or more gets stored.
-			int LowestPilotRating = PlayerPrefs.GetInt ("PilotRating_" + LevelManager.Instance.ActiveLevelID, -1);
+			int BestPilotRating = PlayerPrefs.GetInt ("PilotRating_" + LevelManager.Instance.ActiveLevelID, -1);
 			// Only a strictly higher rating overwrites, so replaying a level never lowers the
 			// saved rating.
-			if (PilotRating > LowestPilotRating)
+			if (PilotRating > BestPilotRating)
 			{
 				PlayerPrefs.SetInt ("PilotRating_" + LevelManager.Instance.ActiveLevelID, PilotRating);
 			}

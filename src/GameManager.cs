@@ -59,22 +59,22 @@ public class GameManager : MonoBehaviour
 		InterstitialWanted = true;
 	}
 	
-	public void SetPrimaryRenderPlane (bool DoAction)
+	public void SetPrimaryRenderPlane (bool PrimaryDrawsPlanes)
 	{
-		int PrimaryLayer = LayerMask.NameToLayer ("Planes");
+		int PlanesLayer = LayerMask.NameToLayer ("Planes");
 		int WaterLayer = LayerMask.NameToLayer ("Water");
 		int GroundLayer = LayerMask.NameToLayer ("Ground");
-		if (DoAction)
+		if (PrimaryDrawsPlanes)
 		{
 			// Masking with 31 keeps the shift inside an int; moving the Planes layer between the
 			// two cameras decides which one draws the aircraft.
-			PrimaryCamera.cullingMask |= (1 << (PrimaryLayer & 31));
-			PlaneCamera.cullingMask &= ~(1 << (PrimaryLayer & 31));
+			PrimaryCamera.cullingMask |= (1 << (PlanesLayer & 31));
+			PlaneCamera.cullingMask &= ~(1 << (PlanesLayer & 31));
 		}
 		else
 		{
-			PrimaryCamera.cullingMask &= ~(1 << (PrimaryLayer & 31));
-			PlaneCamera.cullingMask |= (1 << (PrimaryLayer & 31));
+			PrimaryCamera.cullingMask &= ~(1 << (PlanesLayer & 31));
+			PlaneCamera.cullingMask |= (1 << (PlanesLayer & 31));
 		}
 	}
 	
@@ -299,15 +299,15 @@ public class GameManager : MonoBehaviour
 	
 	public void CalculateLoadedStars ()
 	{
-		int StarsCollectedThisSession = 0;
+		int StarsEarned = 0;
 		int MaxStars = 0;
 		for (int LevelCounter = 0; LevelCounter < SaveDataManager.Instance.LevelInfo.Count; LevelCounter++)
 		{
-			StarsCollectedThisSession += SaveDataManager.Instance.LevelInfo[LevelCounter].StarsUnlocked;
+			StarsEarned += SaveDataManager.Instance.LevelInfo[LevelCounter].StarsUnlocked;
 			// The training mission and free flight levels add no stars to the maximum; every other level is worth 3.
 			MaxStars += (LevelCounter == 0 || LevelManager.Instance.IsLevelFreeFlight (LevelCounter)) ? 0 : 3;
 		}
-		TotalStarsEarned = StarsCollectedThisSession;
+		TotalStarsEarned = StarsEarned;
 		TotalStarsPossible = MaxStars;
 		TotalStarsHandler.UpdateTotalStarsLabel ();
 		

@@ -593,7 +593,7 @@ public class LevelManager : MonoBehaviour {
 		
 		// Failed attempts lower the counter, so the loop only ends after 250 positions pass both
 		// checks. It never stops if no position can pass.
-		for(int MaxIterations = 0; MaxIterations < 250; MaxIterations++) {
+		for(int AcceptedPositions = 0; AcceptedPositions < 250; AcceptedPositions++) {
 			bool GenerationFailed = false;
 			
 			Vector3 RandomPosition = new Vector3(Random.Range(-30000, 30000), Random.Range(100, 2000), Random.Range(-30000, 30000));
@@ -610,7 +610,7 @@ public class LevelManager : MonoBehaviour {
 			}
 			
 			if(GenerationFailed) {
-				MaxIterations--;
+				AcceptedPositions--;
 			}
 
 		}
@@ -622,7 +622,7 @@ public class LevelManager : MonoBehaviour {
 	/// list must hold at least LimitSorting entries.
 	/// </summary>
 	public void RandomizeRingPositions(int LimitSorting = -1) {
-		List<Vector3> RetVal = new List<Vector3>();
+		List<Vector3> PickedPositions = new List<Vector3>();
 		
 		int Limited = CollectableRingPositions.Count;
 		if(LimitSorting >= 0) {
@@ -631,11 +631,11 @@ public class LevelManager : MonoBehaviour {
 		
 		for(int iterate = 0; iterate < Limited; iterate++) {
 			int Index = Random.Range(0, CollectableRingPositions.Count);
-			RetVal.Add(CollectableRingPositions[Index]);
+			PickedPositions.Add(CollectableRingPositions[Index]);
 			CollectableRingPositions.RemoveAt(Index);
 		}
 		
-		CollectableRingPositions = RetVal;
+		CollectableRingPositions = PickedPositions;
 	}
 	
 	public void CleanupStartingRings() {

@@ -7,7 +7,7 @@ public class LightHandler : MonoBehaviour
 		
 	private bool FlashIsActive = false;
 	private float FlashCounter = 0.0f;
-	private float FlashSpeed = 1.0f;
+	private float FlashToggleInterval = 1.0f;
 	
 	void Awake()
 	{
@@ -26,11 +26,11 @@ public class LightHandler : MonoBehaviour
 			return;
 		}
 		
-		// FlashSpeed is the seconds between toggles, so a full on/off cycle takes twice the
+		// FlashToggleInterval is the seconds between toggles, so a full on/off cycle takes twice the
 		// interval.
 		FlashCounter += Time.deltaTime;
 		
-		if(FlashCounter >= FlashSpeed)
+		if(FlashCounter >= FlashToggleInterval)
 		{
 			SelfRenderer.enabled = !SelfRenderer.enabled;
 			FlashCounter = 0.0f;
@@ -40,7 +40,7 @@ public class LightHandler : MonoBehaviour
 	public void SetFlashing(float FlashInterval)
 	{
 		FlashIsActive = true;
-		FlashSpeed = FlashInterval;
+		FlashToggleInterval = FlashInterval;
 	}
 	
 	public void SetLight(bool State)

@@ -59,9 +59,9 @@ public class TutorialManager : MonoBehaviour
     private float RunShowWaitSkip;
     private float OverrideTimeWait;
 
-    public void ShowMessage(string Heading, string Description, int MessageBoxID, float AutoHideTime = 0f, TutorialTypes Types = TutorialTypes.None, FocusType SelectedFocusType = FocusType.None, TutorialTypes TypeTo = TutorialTypes.None, bool DarkenBackground = false, float TweenDuration = 0f, string SpriteAnimPrefix = "", bool PauseWhileActive = false)
+    public void ShowMessage(string Heading, string Description, int MessageBoxID, float AutoHideTime = 0f, TutorialTypes Type = TutorialTypes.None, FocusType SelectedFocusType = FocusType.None, TutorialTypes TypeTo = TutorialTypes.None, bool DarkenBackground = false, float TweenDuration = 0f, string SpriteAnimPrefix = "", bool PauseWhileActive = false)
     {
-        StartCoroutine(RunShowMessage(Heading, Description, MessageBoxID, AutoHideTime, Types, SelectedFocusType, TypeTo, DarkenBackground, TweenDuration, SpriteAnimPrefix, PauseWhileActive));
+        StartCoroutine(RunShowMessage(Heading, Description, MessageBoxID, AutoHideTime, Type, SelectedFocusType, TypeTo, DarkenBackground, TweenDuration, SpriteAnimPrefix, PauseWhileActive));
     }
 
     private void Awake()
@@ -86,11 +86,11 @@ public class TutorialManager : MonoBehaviour
         // it keeps moving at scale 0.
         if (WantForcedTimescale && ForcedTimescale != Time.timeScale)
         {
-            float TargetScale = Time.unscaledDeltaTime * .5f;
+            float ScaleStep = Time.unscaledDeltaTime * .5f;
             if (ForcedTimescale > CurTimescale)
-                CurTimescale = CurTimescale + TargetScale >= ForcedTimescale ? ForcedTimescale : CurTimescale + TargetScale;
+                CurTimescale = CurTimescale + ScaleStep >= ForcedTimescale ? ForcedTimescale : CurTimescale + ScaleStep;
             else
-                CurTimescale = CurTimescale - TargetScale <= ForcedTimescale ? ForcedTimescale : CurTimescale - TargetScale;
+                CurTimescale = CurTimescale - ScaleStep <= ForcedTimescale ? ForcedTimescale : CurTimescale - ScaleStep;
 
             Time.timeScale = CurTimescale;
 
