@@ -119,7 +119,7 @@ public class FlightManager : MonoBehaviour
 		{
 			// Instance was assigned in Awake just before this call, so Instance.FireEffect is this
 			// object's own prefab.
-			GameObject NewExplosionEffect = (GameObject)Instantiate(Instance.FireEffect, Vector3.zero, Quaternion.identity);
+			GameObject NewExplosionEffect = Instantiate(Instance.FireEffect, Vector3.zero, Quaternion.identity);
 			NewExplosionEffect.GetComponent<ParticleSystem>().Stop(true);
 			ExplosionPool.Add(NewExplosionEffect);
 		}

@@ -54,7 +54,7 @@ public class GameManager : MonoBehaviour
 		Instance = this;
 		// Unix epoch in UTC, used to turn discount end times into whole seconds for saving.
 		EpochStart = new System.DateTime (1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		
 		InterstitialWanted = true;
 	}

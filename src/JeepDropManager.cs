@@ -35,7 +35,7 @@ public class JeepDropManager : MonoBehaviour
 		CleanupJeep();
 
 		Transform Plane = FlightManager.Instance.FlightHandlerList[PlaneManager.Instance.CurrentPlane].transform;
-		Jeep = (GameObject)Instantiate(JeepPrefab, Plane);
+		Jeep = Instantiate(JeepPrefab, Plane);
 		Jeep.transform.localPosition = CarryOffset;
 		Jeep.transform.localRotation = Quaternion.identity;
 

@@ -478,8 +478,7 @@ public class LevelManager : MonoBehaviour {
 			MenuScreenManager.Instance.MainMap.SetActive(false);
 		}
 		
-		List<GameObject> IngameObjects = MenuScreenManager.Instance.IngameOnlyObjects;
-		foreach(GameObject CurIngameObj in IngameObjects) {
+		foreach(GameObject CurIngameObj in MenuScreenManager.Instance.IngameOnlyObjects) {
 			CurIngameObj.SetActive(false);
 		}
 		
@@ -555,7 +554,7 @@ public class LevelManager : MonoBehaviour {
 		}
 		
 		for(int iterate = 0; iterate < CollectableRingPositions.Count; iterate++) {
-			DebugRingsInScene.Add(Instantiate(CollectableRing, CollectableRingPositions[iterate], Quaternion.identity) as GameObject);
+			DebugRingsInScene.Add(Instantiate(CollectableRing, CollectableRingPositions[iterate], Quaternion.identity));
 			DebugRingsInScene[iterate].transform.parent = RingContainer.transform;
 		}
 	}
@@ -750,8 +749,7 @@ public class LevelManager : MonoBehaviour {
 		yield return new WaitForEndOfFrame();
 		
 		// Now enable world objects and background
-		List<GameObject> IngameObjects = MenuScreenManager.Instance.IngameOnlyObjects;
-		foreach(GameObject CurIngameObj in IngameObjects) {
+		foreach(GameObject CurIngameObj in MenuScreenManager.Instance.IngameOnlyObjects) {
 			if(CurIngameObj != null) {
 				CurIngameObj.SetActive(true);
 			} else {
@@ -773,7 +771,7 @@ public class LevelManager : MonoBehaviour {
 			}
 			
 			for(int iterate = 0; iterate < (100-SaveDataManager.Instance.PlayerAnalytics.TotalRingsCollected); iterate++) {
-				CollectableRings.Add(Instantiate(CollectableRing, CollectableRingPositions[iterate], Quaternion.identity) as GameObject);
+				CollectableRings.Add(Instantiate(CollectableRing, CollectableRingPositions[iterate], Quaternion.identity));
 				CollectableRings[iterate].transform.parent = RingContainer.transform;
 				// Each ring's ID is its index in the shuffled list, which is the same order the
 				// minimap marker pool gets.

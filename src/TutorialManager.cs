@@ -127,9 +127,7 @@ public class TutorialManager : MonoBehaviour
         // shows its message once, when IsTutorialActive is false. It then waits for a player
         // condition and calls HideMessage, and that hide advances the stage through
         // OnNotificationRemoved.
-        int index = PlaneManager.Instance.CurrentPlane;
-        int levelid = LevelManager.Instance.ActiveLevelID;
-        switch(levelid)
+        switch(LevelManager.Instance.ActiveLevelID)
         {
             case 0: 
                 switch(TutorialStage)

@@ -193,8 +193,7 @@ namespace UnityEngine
 				MonoBehaviour b = behaviours[i];
 				if (b.started || !b.awoken || !b.isActiveAndEnabled) continue;
 				b.started = true;
-				MethodInfo start = MethodsOf(b).Start;
-				object result = Call(b, start, null);
+				object result = Call(b, MethodsOf(b).Start, null);
 				if (result is IEnumerator routine) StartRoutine(b, routine);
 			}
 		}

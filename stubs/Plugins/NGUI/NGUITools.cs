@@ -82,7 +82,7 @@ public static class NGUITools {
 	/// Clones Prefab under Parent at local zero, unrotated and unscaled, on Parent's layer.
 	/// </summary>
 	public static GameObject AddChild(GameObject Parent, GameObject Prefab) {
-		GameObject Child = UnityEngine.Object.Instantiate(Prefab) as GameObject;
+		GameObject Child = UnityEngine.Object.Instantiate(Prefab);
 		if(Child == null || Parent == null) return Child;
 		Transform T = Child.transform;
 		T.SetParent(Parent.transform, false);
