@@ -136,7 +136,7 @@ public static partial class GameScenes
 				LevelName = i == 0 ? "Training" : "Mission " + i, Icon = "level_icon_" + i,
 				BaseReward = 200 + 50 * i, RewardPerStar = 100 + 10 * i,
 				// Free flight levels open with the stars earned across the game
-				FreeFlightReqStars = i > 0 && i % 4 == 0 ? i / 4 * 4 : 0
+				FreeFlightReqStars = i > 0 && i % Levels.LevelsPerPage == 0 ? i : 0
 			});
 		}
 	}

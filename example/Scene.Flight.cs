@@ -237,10 +237,10 @@ public static partial class GameScenes
 	// The 41 level prefabs and each level's airports
 	static void BuildLevelPrefabs ()
 	{
-		// 100 free flight ring places over the map
+		// The free flight ring places over the map
 		System.Random Dice = new System.Random (7);
 		Levels.CollectableRingPositions.Clear ();
-		for (int i = 0; i < 100; i++)
+		for (int i = 0; i < TotalRingsHandler.TotalRings; i++)
 		{
 			Levels.CollectableRingPositions.Add (new Vector3 (Dice.Next (-30000, 30000), Dice.Next (100, 2000), Dice.Next (-30000, 30000)));
 		}

@@ -761,7 +761,7 @@ public class LevelManager : MonoBehaviour {
 		// Start spawning free flight objects if the level is a free flight level
 		if(IsLevelFreeFlight(ActiveLevelID)) {
 			// Randomize ring positions
-			RandomizeRingPositions(100 - SaveDataManager.Instance.PlayerAnalytics.TotalRingsCollected);
+			RandomizeRingPositions(TotalRingsHandler.TotalRings - SaveDataManager.Instance.PlayerAnalytics.TotalRingsCollected);
 			
 			// Spawn in rings based on loaded positions
 			
@@ -770,7 +770,7 @@ public class LevelManager : MonoBehaviour {
 				RingContainer = new GameObject("Ring Container");
 			}
 			
-			for(int iterate = 0; iterate < (100-SaveDataManager.Instance.PlayerAnalytics.TotalRingsCollected); iterate++) {
+			for(int iterate = 0; iterate < (TotalRingsHandler.TotalRings-SaveDataManager.Instance.PlayerAnalytics.TotalRingsCollected); iterate++) {
 				CollectableRings.Add(Instantiate(CollectableRing, CollectableRingPositions[iterate], Quaternion.identity));
 				CollectableRings[iterate].transform.parent = RingContainer.transform;
 				// Each ring's ID is its index in the shuffled list, which is the same order the
@@ -779,7 +779,7 @@ public class LevelManager : MonoBehaviour {
 			}
 			
 			// Now create a marker pool of ring indicators for free flight
-			MinimapManager.Instance.CreateMarkerPool(MinimapManager.MarkerType.Collectable, (100-SaveDataManager.Instance.PlayerAnalytics.TotalRingsCollected), CollectableRingPositions, MinimapManager.MarkerSprites.GoldRing);
+			MinimapManager.Instance.CreateMarkerPool(MinimapManager.MarkerType.Collectable, (TotalRingsHandler.TotalRings-SaveDataManager.Instance.PlayerAnalytics.TotalRingsCollected), CollectableRingPositions, MinimapManager.MarkerSprites.GoldRing);
 		} else {
 			MinimapManager.Instance.ClearMarkers(MinimapManager.MarkerType.Collectable);
 		}

@@ -69,7 +69,7 @@ public class LevelSelectScreenManager : MonoBehaviour
 	{
 		// Scroll progress runs 0..1, so with 4 pages a value of 0.6 floors to page 2; a value of
 		// exactly 1 is the last page.
-		int TestCurrent = Mathf.Min(Mathf.FloorToInt(PanelScrollProgress.value * (IndicatorPositions.Count - 0)), IndicatorPositions.Count - 1);
+		int TestCurrent = Mathf.Min(Mathf.FloorToInt(PanelScrollProgress.value * IndicatorPositions.Count), IndicatorPositions.Count - 1);
 
 		if(TestCurrent >= 0 && TestCurrent < IndicatorPositions.Count)
 		{
