@@ -23,18 +23,18 @@ namespace UnityEngine
 
 		public static event LogCallback logMessageReceived;
 
-		static readonly string defaultDataPath = Path.Combine(Path.GetTempPath(), "UnityEngineStandIn");
-		static string dataPath = defaultDataPath;
+		static readonly string defaultPersistentDataPath = Path.Combine(Path.GetTempPath(), "UnityEngineStandIn");
+		static string persistentDataPathField = defaultPersistentDataPath;
 
 		// The folder exists whenever it is asked for, as on a device.
 		public static string persistentDataPath
 		{
 			get
 			{
-				Directory.CreateDirectory(dataPath);
-				return dataPath;
+				Directory.CreateDirectory(persistentDataPathField);
+				return persistentDataPathField;
 			}
-			set { dataPath = value; }
+			set { persistentDataPathField = value; }
 		}
 
 		public static int targetFrameRate { get; set; } = -1;
